@@ -1,4 +1,4 @@
-public class DB_DayRefresh
+public class DB_DayRefresh : PlaneAIParameter
 {
     public DB_DayRefresh()
     {

@@ -1,0 +1,34 @@
+using UnityEngine;
+
+/// <summary>
+/// The pause panel: shown over the battle window, its continue button resumes the battle.
+/// </summary>
+public class UIPause : MonoBehaviour
+{
+    public static UIPause Instance;
+
+    private GameObject mWindow;
+
+    void Awake()
+    {
+        Instance = this;
+    }
+
+    /// <summary>
+    /// Shows the panel over _window (the object carrying UIPlayWindow).
+    /// </summary>
+    public void Show(GameObject _window)
+    {
+        mWindow = _window;
+        gameObject.SetActive(true);
+    }
+
+    /// <summary>
+    /// The continue button: hides the panel and brings the camera back behind the plane.
+    /// </summary>
+    public void OnContinue()
+    {
+        gameObject.SetActive(false);
+        mWindow.GetComponent<UIPlayWindow>()._logic.StartToinit();
+    }
+}
