@@ -1,0 +1,337 @@
+using UnityEngine;
+using Xunit;
+
+public class HudTests
+{
+    private static void Hit(float _damage)
+    {
+        GameObject.Find("MoveParent/WW2").GetComponent<HealthManager>().BeAttacked(_damage, BulletBelong.Enemy);
+        Engine.Step();
+    }
+
+    private static GameObject Hud(string _name)
+    {
+        return GameObject.Find("UI Root/Camera/UI/UIPlayWindow/" + _name);
+    }
+
+    private static int Bullets(UIPlayWindow _window)
+    {
+        return (int)System.Math.Round(_window.mBallisticSilder.value * 40);
+    }
+
+    private static void PlayerHealth(string _sprite, float _value)
+    {
+        UIPlayWindow window = BattleScene.mWindow;
+        Assert.Equal(_value, window.m_Health.value, 3);
+        Assert.Equal(_sprite, ((UISprite)window.m_Health.foregroundWidget).spriteName);
+    }
+
+    private static WeaponsManager Weapons()
+    {
+        return GameObject.Find("MoveParent/WW2/Plane01").GetComponent<WeaponsManager>();
+    }
+
+    [Fact]
+    public void U1_BattleStartBuildsTheChosenPlaneSceneMusicAndPause()
+    {
+        UIPlayWindow window = Battle.Start();
+        GameObject ship = GameObject.Find("MoveParent/WW2/Plane01");
+        Assert.Equal(BulletBelong.Player, ship.GetComponent<WeaponsManager>().mBulletBelong);
+        foreach (string mount in new[] { "Weapon1", "Weapon8", "Weapon12" })
+        {
+            Assert.True(ship.transform.FindChild(mount).gameObject.activeSelf);
+        }
+        Assert.Equal(1000f, window.m_hit.mTotalHealth);
+        Assert.Equal(200f, BattleScene.mMove.m_speed);
+        Assert.True(window.m_fishBt.activeSelf && window.m_followBt.activeSelf);
+        Assert.Equal("2", window.m_fishlable.text);
+        Assert.Null(GameObject.Find("Scene0(Clone)"));
+        int scene = GameObject.Find("Scene1(Clone)") != null ? 1 : 2;
+        Engine.Run(3.1f);
+        Assert.StartsWith("scene", AudioManager.Instance.GetComponent<AudioSource>().clip.name);
+        BattleScene.mPause.OnContinue();
+        Assert.False(BattleScene.mPause.gameObject.activeSelf);
+        Battle.Start();
+        Assert.NotNull(GameObject.Find("Scene" + (3 - scene) + "(Clone)"));
+    }
+
+    [Fact]
+    public void U2_FireOnHeatsTheGunAndLocksIt()
+    {
+        UIPlayWindow window = Battle.Start();
+        window.FireOn();
+        Engine.Step();
+        Assert.Equal(F3DFXType.Gun01, GameObject.Find("PlayerBullet").GetComponent<F3DProjectile>().fxType);
+        Engine.Run(12f);
+        Assert.Equal(Color.yellow, window.mBallisticSilder.foregroundWidget.color);
+        Engine.Run(5f);
+        Assert.Equal(Color.red, window.mBallisticSilder.foregroundWidget.color);
+        Assert.False(window.mBallisticReloadObj.activeSelf);
+        Engine.Run(3.5f);
+        Assert.True(window.mBallisticReloadObj.activeSelf);
+        window.FireOff();
+        Engine.Run(1.5f);
+        Assert.Equal(0, Bullets(window));
+        Assert.False(window.mBallisticReloadObj.activeSelf);
+    }
+
+    [Fact]
+    public void U3_MissilesFillTheGaugeLockAndComeBack()
+    {
+        UIPlayWindow window = Battle.Start();
+        window.MissileFire();
+        Engine.Step();
+        Assert.NotNull(GameObject.Find("PlayerBullet/bullet_rocket"));
+        Assert.Equal(0.25f, window.mLaserSilder.value, 3);
+        Engine.Run(15.1f);
+        Assert.Equal(1f, window.mLaserSilder.value, 2);
+        Assert.True(window.mMissileReloadObj.activeSelf);
+        Engine.Run(0.8f);
+        Assert.Equal(3, Weapons().mCurrentMissile);
+        Assert.False(window.mMissileReloadObj.activeSelf);
+    }
+
+    [Fact]
+    public void U4_LaserChargesOpensFiresAndDrains()
+    {
+        UIPlayWindow window = Battle.Start();
+        Engine.Run(5f);
+        Assert.Equal(0.5f, window.mPowSlider.value, 2);
+        Assert.False(window.mPowerButtom.activeSelf);
+        Engine.Run(5f);
+        Assert.True(window.mPowerButtom.activeSelf);
+        window.OpenPow();
+        window.FireOn();
+        Engine.Step();
+        Assert.NotNull(GameObject.Find("MoveParent/WW2/Plane01/Weapon8/PlayerBullet"));
+        Assert.True(window.mLaserObj.activeSelf && window.mPowSlider.value < 1);
+        Engine.Run(2f);
+        Assert.Equal(0f, window.mPowSlider.value);
+        Assert.False(window.mLaserObj.activeSelf);
+    }
+
+    [Fact]
+    public void U5_ShieldBlocksDamageForTenSecondsAndHidesAfterTheLast()
+    {
+        UIPlayWindow window = Battle.Start();
+        window.OpenWuDi();
+        Hit(100);
+        Assert.Equal("1", window.m_fishlable.text);
+        Assert.True(window.mWudi.activeSelf && GameObject.Find("MoveParent/WW2/Plane01/WuDi") != null);
+        Assert.Equal(1000f, window.m_hit.m_Health);
+        Engine.Run(9.8f);
+        Assert.True(window.bWudi);
+        Engine.Run(0.3f);
+        Assert.False(window.bWudi || window.mWudi.activeSelf);
+        Assert.True(window.m_fishBt.activeSelf);
+        window.OpenWuDi();
+        Engine.Run(10.1f);
+        Assert.Equal("0", window.m_fishlable.text);
+        Assert.False(window.m_fishBt.activeSelf);
+        Hit(100);
+        Assert.Equal(900f, window.m_hit.m_Health);
+    }
+
+    [Fact]
+    public void U6_HitsLowerTheBarAndShowHolesFlashesShakeAndGlass()
+    {
+        UIPlayWindow window = Battle.Start();
+        Assert.Null(GameObject.Find("New Game Object"));
+        Hit(350);
+        PlayerHealth("hp_y", 0.65f);
+        Assert.NotNull(Hud("hole(Clone)"));
+        Assert.NotNull(Hud("redscreen(Clone)"));
+        Engine.Run(0.1f);
+        Assert.NotEqual(Vector3.zero, BattleScene.mMove.m_camera.transform.localEulerAngles);
+        GameObject alarm = GameObject.Find("New Game Object");
+        Assert.Equal("jb", alarm.GetComponent<AudioSource>().clip.name);
+        alarm.name = "alarm";
+        window.m_hit.CollisionPlane();
+        Engine.Step();
+        PlayerHealth("hp_y", 0.55f);
+        Assert.NotNull(Hud("m_broken(Clone)"));
+        Assert.Null(GameObject.Find("New Game Object"));
+        Hit(600);
+        PlayerHealth("hp_r", 0f);
+        Assert.True(window.m_hit.m_dead);
+    }
+
+    [Fact]
+    public void U7_EnemyLabelFollowsTheDaysEnemies()
+    {
+        UIPlayWindow window = Battle.Start();
+        Assert.Equal("4/4", window.m_lbenemy.text);
+        Engine.Run(5.1f);
+        GameObject enemy = NewEnemy.m_EnemyList[0];
+        enemy.GetComponentInChildren<HealthManager>().BeAttacked(10000, BulletBelong.Player);
+        Assert.Equal("3/4", window.m_lbenemy.text);
+    }
+
+    [Fact]
+    public void U8_SpeedSliderSetsSpeedBetweenHalfAndFull()
+    {
+        UIPlayWindow window = Battle.Start();
+        window.m_speedslider.value = 0;
+        window.ChangeSpeedValue();
+        Assert.Equal(100f, BattleScene.mMove.m_speed);
+        Assert.True(window.m_speedobj.activeSelf);
+        Engine.Run(1.1f);
+        Assert.False(window.m_speedobj.activeSelf);
+        window.m_speedslider.value = 1;
+        window.ChangeSpeedValue();
+        Assert.Equal(200f, BattleScene.mMove.m_speed);
+    }
+
+    [Fact]
+    public void U9_KeysFireGunLaserAndMissilesWhileHeld()
+    {
+        Battle.Start();
+        string laser = "MoveParent/WW2/Plane01/Weapon8/PlayerBullet";
+        Input.SetKey(KeyCode.A, true);
+        Engine.Step();
+        GameObject.Find("PlayerBullet").name = "shot";
+        Engine.Run(2.6f);
+        GameObject.Find("PlayerBullet").name = "shot";
+        Input.SetKey(KeyCode.A, false);
+        Engine.Run(2.6f);
+        Assert.Null(GameObject.Find("PlayerBullet"));
+        Input.SetKey(KeyCode.B, true);
+        Engine.Step();
+        Assert.NotNull(GameObject.Find(laser));
+        Input.SetKey(KeyCode.B, false);
+        Engine.Step();
+        Assert.Null(GameObject.Find(laser));
+        Input.SetKey(KeyCode.M, true);
+        Engine.Step();
+        Assert.NotNull(GameObject.Find("PlayerBullet/bullet_rocket"));
+        Assert.Equal(1, Weapons().mCurrentMissile);
+    }
+
+    [Fact]
+    public void U10_ClosedDestroysTheWindow()
+    {
+        UIPlayWindow window = Battle.Start();
+        window.Closed();
+        Engine.Step();
+        Assert.True(window == null);
+        Assert.Null(Hud(""));
+    }
+
+    [Fact]
+    public void U1_PlaneTwoHidesTheShieldAndMissileButtons()
+    {
+        UIPlayWindow window = Battle.Start(2);
+        Engine.Run(1f);
+        Assert.False(window.m_fishBt.activeSelf);
+        Assert.False(window.m_followBt.activeSelf);
+        Assert.NotNull(GameObject.Find("MoveParent/WW2/Plane02"));
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void U2_GunLocksAtMaxBulletMinusOneAndUnlocksOnlyBelowAnEighth()
+    {
+        UIPlayWindow window = Battle.Start();
+        for (int i = 0; i < 38; i++)
+        {
+            window.FireOn();
+        }
+        Engine.Step();
+        Assert.Equal(38, Bullets(window));
+        Assert.False(window.mBallisticReloadObj.activeSelf);
+        while (!window.mBallisticReloadObj.activeSelf && Time.time < 2)
+        {
+            Engine.Step();
+        }
+        Assert.Equal(39, Bullets(window));
+        window.FireOn();
+        Engine.Step();
+        Assert.True(Bullets(window) <= 39);
+        while (Bullets(window) > 5)
+        {
+            Engine.Step();
+        }
+        Assert.True(window.mBallisticReloadObj.activeSelf);
+        Engine.Run(0.04f);
+        Assert.Equal(4, Bullets(window));
+        Assert.False(window.mBallisticReloadObj.activeSelf);
+    }
+
+    [Fact]
+    public void U3_MissilesComeBackOneAtATime()
+    {
+        UIPlayWindow window = Battle.Start();
+        window.MissileFire();
+        Engine.Run(5.1f);
+        window.MissileFireOff();
+        Assert.Equal(2, Weapons().mCurrentMissile);
+        float full = window.mLaserSilder.value;
+        Engine.Run(0.78f);
+        Assert.Equal(1, Weapons().mCurrentMissile);
+        Assert.InRange(window.mLaserSilder.value, 0.01f, full - 0.05f);
+        Engine.Run(0.78f);
+        Assert.Equal(0, Weapons().mCurrentMissile);
+        Assert.Equal(0f, window.mLaserSilder.value);
+    }
+
+    [Fact]
+    public void U4_LaserClosesAtZeroChargeAndTheGunTakesOver()
+    {
+        UIPlayWindow window = Battle.Start();
+        Engine.Run(10f);
+        window.OpenPow();
+        Engine.Run(1f);
+        Assert.Equal(1f, window.mPowSlider.value);
+        window.FireOn();
+        Engine.Run(2.1f);
+        Assert.Null(GameObject.Find("MoveParent/WW2/Plane01/laser ready"));
+        Assert.Null(GameObject.Find("MoveParent/WW2/Plane01/Weapon8/PlayerBullet"));
+        window.FireOn();
+        Engine.Step();
+        Assert.Equal(F3DFXType.Gun01, GameObject.Find("PlayerBullet").GetComponent<F3DProjectile>().fxType);
+        Assert.InRange(window.mPowSlider.value, 0.001f, 0.01f);
+    }
+
+    [Fact]
+    public void U5_ShieldBlocksBulletsAndRammingAndASecondPressUsesNoCharge()
+    {
+        UIPlayWindow window = Battle.Start();
+        window.OpenWuDi();
+        window.OpenWuDi();
+        Hit(300);
+        window.m_hit.CollisionPlane();
+        Engine.Step();
+        Assert.Equal("1", window.m_fishlable.text);
+        Assert.Equal(1000f, window.m_hit.m_Health);
+        Assert.Null(Hud("hole(Clone)"));
+        Assert.Null(Hud("m_broken(Clone)"));
+    }
+
+    [Fact]
+    public void U6_HealthBarIsGreenThenYellowBelowSeventyThenRedBelowForty()
+    {
+        Battle.Start();
+        PlayerHealth("hp_g", 1f);
+        Hit(300);
+        PlayerHealth("hp_g", 0.7f);
+        Hit(10);
+        PlayerHealth("hp_y", 0.69f);
+        Hit(290);
+        PlayerHealth("hp_y", 0.4f);
+        Hit(10);
+        PlayerHealth("hp_r", 0.39f);
+    }
+
+    [Fact]
+    public void U6_FireIsRefusedAfterPlayerDeath()
+    {
+        UIPlayWindow window = Battle.Start();
+        Hit(1000);
+        window.FireOn();
+        window.MissileFire();
+        Engine.Step();
+        Assert.Equal(0, Bullets(window));
+        Assert.Null(GameObject.Find("PlayerBullet"));
+        Assert.Equal(0, Weapons().mCurrentMissile);
+    }
+}
