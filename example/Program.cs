@@ -16,6 +16,7 @@ public static class Program
         {
             options[_args[i]] = int.Parse(_args[i + 1]);
         }
+        UnityEngine.Random.seed = 1;
         BattleScene.Build(options["--ship"], options["--sound"], options["--touch"], options["--level"]);
         Engine.Step();
         Console.WriteLine("Commands: a button (FireOn, FireOff, MissileFire, OpenWuDi, OpenPow, OnBtAddSpeed, ChangeToLookTarget, StartToPlan, Pause, OnContinue ...), wait S, touch X Y, release, tilt X Y Z, key A|B|M, quit");

@@ -1299,6 +1299,9 @@ public class Move : MonoBehaviour
         m_btfire = true;
         m_movefiretouch = true;
         m_movefire = true;
+        CancelInvoke("StopInvokeFire");
+        CancelInvoke("MoveToFire");
+        InvokeRepeating("MoveToFire", 0.01f, 0.02f);
     }
 
     public void OnBtStopMoveToFire()
@@ -1306,6 +1309,8 @@ public class Move : MonoBehaviour
         m_btfire = false;
         m_movefiretouch = false;
         m_movefire = false;
+        m_firetime = 0;
+        Invoke("StopInvokeFire", 1f);
     }
     private void StopInvokeFire()
     {

@@ -132,17 +132,19 @@ public class FlightTests
     {
         Battle.Start();
         Move move = Continue();
+        Vector3 camera = move.m_camera.transform.localPosition;
         move.StartMoveToFire();
-        for (int i = 0; i < 30; i++)
-        {
-            move.MoveToFire();
-            Engine.Step();
-        }
+        Engine.Run(0.04f);
+        Assert.True(move.m_miao1.activeSelf && !move.m_miao2.activeSelf);
+        Engine.Run(0.6f);
         Assert.True(move.m_miao2.activeSelf && !move.m_miao1.activeSelf);
         Assert.InRange(move.m_camera.camera.fieldOfView, 20, 30);
+        Assert.InRange(move.m_camera.transform.localPosition.y, camera.y - 2.1f, camera.y - 1.5f);
         move.OnBtStopMoveToFire();
         Engine.Run(1);
+        Assert.True(move.m_miao1.activeSelf && !move.m_miao2.activeSelf);
         Assert.InRange(move.m_camera.camera.fieldOfView, 79.5f, 80);
+        Assert.InRange(move.m_camera.transform.localPosition.y, camera.y - 0.1f, camera.y + 0.1f);
         Assert.Empty(Engine.Errors);
     }
 

@@ -51,8 +51,13 @@ public class HudTests
         Assert.StartsWith("scene", AudioManager.Instance.GetComponent<AudioSource>().clip.name);
         BattleScene.mPause.OnContinue();
         Assert.False(BattleScene.mPause.gameObject.activeSelf);
-        Battle.Start();
+        BattleScene.Build(1, 1, 1, 1);
+        PlayerPrefs.SetInt("PlaneItemLevel_1_3", 3);
+        Engine.Step();
         Assert.NotNull(GameObject.Find("Scene" + (3 - scene) + "(Clone)"));
+        BattleScene.mWindow.FireOn();
+        Engine.Step();
+        Assert.Equal(24f, GameObject.Find("PlayerBullet").GetComponent<F3DProjectile>().mDamage);
     }
 
     [Fact]
