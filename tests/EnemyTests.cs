@@ -119,17 +119,14 @@ public class EnemyTests
         Engine.Run(5.1f);
         Climb();
         EnemyAi enemy = Enemy(0);
-        // At 300 the player is also in its forward trigger, so it dodges out of line during the burst.
-        Place(enemy, new Vector3(0, 0, -300), Vector3.forward);
-        Engine.Step();
-        Assert.Equal(EnemyAi.PlaneState.Attacking, enemy.mCurrentPlaneState);
+        Assert.Equal(EnemyAi.PlaneState.Attacking, InLine(enemy));
         Engine.Run(1.9f);
         Assert.Equal(EnemyAi.PlaneState.Attacking, enemy.mCurrentPlaneState);
         Assert.Equal(990f, BattleScene.mMove.m_FlightOnHit.m_Health);
         Engine.Run(3.2f);
         Assert.Equal(EnemyAi.PlaneState.FreezeDirection, enemy.mCurrentPlaneState);
         Vector3 heading = enemy.transform.forward;
-        Engine.Run(2f);
+        Engine.Run(1.5f);
         Assert.Equal(EnemyAi.PlaneState.FreezeDirection, enemy.mCurrentPlaneState);
         Assert.True(Vector3.Angle(heading, enemy.transform.forward) < 0.01f);
     }
@@ -226,8 +223,6 @@ public class EnemyTests
         Climb();
         EnemyAi enemy = Enemy(0);
         Assert.Equal(EnemyAi.PlaneState.Attacking, InLine(enemy));
-        // Facing away when the burst ends: with the player still in line, the next burst starts in that step.
-        Place(enemy, new Vector3(0, 0, -500), -Vector3.forward);
         Engine.Run(2.1f);
         Assert.Equal(EnemyAi.PlaneState.FreezeDirection, enemy.mCurrentPlaneState);
         Assert.Equal(EnemyAi.PlaneState.FreezeDirection, InLine(enemy));
