@@ -19,9 +19,9 @@ CREATE TABLE DB_Plane (
     MissileId INTEGER
 );
 INSERT INTO DB_Plane VALUES (1, 'Plane01', 'Prefab/Plane/Plane01', 1000, 200, 300, 20, 1, 3000, 3, 40, 180, 60, 2, 4, 1, 8, 12);
-INSERT INTO DB_Plane VALUES (2, 'Plane02', 'Prefab/Plane/Plane02', 800, 220, 330, 15, 1, 3000, 3, 30, 200, 60, 0, 0, 2, 0, 0);
+INSERT INTO DB_Plane VALUES (2, 'Plane02', 'Prefab/Plane/Plane02', 800, 220, 330, 15, 1, 3000, 3, 30, 200, 60, 0, 0, 4, 0, 0);
 INSERT INTO DB_Plane VALUES (21, 'Enemy21', 'Prefab/Plane/Enemy21', 100, 150, 250, 10, 1, 3000, 3, 30, 600, 30, 0, 0, 1, 0, 0);
-INSERT INTO DB_Plane VALUES (22, 'Enemy22', 'Prefab/Plane/Enemy22', 120, 150, 250, 8, 1, 3000, 3, 30, 600, 30, 0, 0, 4, 0, 0);
+INSERT INTO DB_Plane VALUES (22, 'Enemy22', 'Prefab/Plane/Enemy22', 120, 150, 250, 8, 1, 3000, 3, 30, 600, 30, 0, 0, 2, 0, 0);
 INSERT INTO DB_Plane VALUES (27, 'Boss27', 'Prefab/Plane/Boss27', 800, 120, 200, 15, 1, 3000, 3, 30, 400, 30, 0, 4, 1, 0, 7);
 
 CREATE TABLE DB_WeaponsType (

@@ -170,7 +170,7 @@ public static class BattleScene
             {
                 shot.AddComponent<F3DShotgun>();
                 shot.AddComponent<ParticleSystem>();
-                shot.AddComponent<OnEnbleToDisable>().mTime = 1;
+                shot.AddComponent<OnEnbleToDisable>().mTime = 10;
             }
             else if (type.Id == 10)
             {
