@@ -33,6 +33,7 @@ public static class BattleScene
         F3DPool pool = new GameObject("F3DPool").AddComponent<F3DPool>();
         GameObject audioSource = new GameObject("AudioSource");
         audioSource.AddComponent<AudioSource>();
+        audioSource.SetActive(false);
         Engine.MakeAsset(audioSource);
         pool.audioSourcePrefab = audioSource.transform;
         new GameObject("F3DTime").AddComponent<F3DTime>();
@@ -120,6 +121,7 @@ public static class BattleScene
         mWindow.m_spaddspeed.gameObject.AddComponent<BoxCollider>();
         mWindow.mPowerButtom.SetActive(false);
         mWindow.m_speedobj.SetActive(false);
+        mMove.m_HeightLabel.SetActive(false);
 
         NewEnemy spawner = new GameObject("NewEnemy").AddComponent<NewEnemy>();
         spawner.transform.position = new Vector3(0, 300, 2500);
@@ -129,6 +131,7 @@ public static class BattleScene
         enemy.AddComponent<EnemyAi>();
         enemy.AddComponent<CheckVisible>();
         enemy.AddComponent<Rigidbody>().useGravity = false;
+        enemy.AddComponent<HealthManager>().mBulletBelong = BulletBelong.Enemy;
         Child(enemy, "KGFMapIcon_enemy", Vector3.zero).AddComponent<KGFMapIcon>();
         spawner.mEnemyPrefab = Asset(enemy);
     }
@@ -170,7 +173,6 @@ public static class BattleScene
             {
                 shot.AddComponent<F3DShotgun>();
                 shot.AddComponent<ParticleSystem>();
-                shot.AddComponent<OnEnbleToDisable>().mTime = 10;
             }
             else if (type.Id == 10)
             {

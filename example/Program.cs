@@ -19,7 +19,7 @@ public static class Program
         UnityEngine.Random.seed = 1;
         BattleScene.Build(options["--ship"], options["--sound"], options["--touch"], options["--level"]);
         Engine.Step();
-        Console.WriteLine("Commands: a button (FireOn, FireOff, MissileFire, OpenWuDi, OpenPow, OnBtAddSpeed, ChangeToLookTarget, StartToPlan, Pause, OnContinue ...), wait S, touch X Y, release, tilt X Y Z, key A|B|M, quit");
+        Console.WriteLine("Commands: a button (FireOn, FireOff, MissileFire, OpenWuDi, OpenPow, OnBtAddSpeed, ChangeToLookTarget, StartToPlan, Pause, OnContinue ...), wait S, touch X Y, release, tilt X Y Z, key A|B|M [up], slide V, quit");
         PrintHud();
         string line;
         while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
@@ -36,6 +36,11 @@ public static class Program
             catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException)
             {
                 Console.WriteLine("bad command: " + e.Message);
+            }
+            if (BattleScene.mWindow == null)
+            {
+                Console.WriteLine("the battle window is closed: the battle ends");
+                return;
             }
             PrintHud();
         }
@@ -63,10 +68,11 @@ public static class Program
                 Input.acceleration = new Vector3(F(_words[1]), F(_words[2]), F(_words[3]));
                 break;
             case "key":
-                KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), _words[1].ToUpper());
-                Input.SetKey(key, true);
-                Engine.Step();
-                Input.SetKey(key, false);
+                Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), _words[1].ToUpper()), _words.Length < 3 || _words[2] != "up");
+                break;
+            case "slide":
+                BattleScene.mWindow.m_speedslider.value = F(_words[1]);
+                BattleScene.mWindow.ChangeSpeedValue();
                 break;
             default:
                 Press(_words[0]);
@@ -105,7 +111,8 @@ public static class Program
         Console.WriteLine("t=" + Time.time.ToString("F2") + " speed " + move.m_lbspeed.text + " (slider " + move.m_sliderspeed.value.ToString("F2") + ", boost " + move.m_sliderhot.value.ToString("F2") + ")"
             + " height " + move.m_lbheight.text + (move.m_HeightLabel.activeSelf ? " LOW" : "")
             + " | health " + hit.m_Health.ToString("F0") + "/" + hit.mTotalHealth.ToString("F0") + " " + w.m_Health.transform.FindChild("Foreground").GetComponent<UISprite>().spriteName + (hit.m_dead ? " DEAD" : ""));
-        Console.WriteLine("gun " + Gauge(w.mBallisticSilder) + (w.mBallisticReloadObj.activeSelf ? " RELOAD" : "")
+        int shots = Array.FindAll(UnityEngine.Object.FindObjectsOfType<F3DProjectile>(), p => p.mBulletBelong == BulletBelong.Player).Length;
+        Console.WriteLine("gun " + Gauge(w.mBallisticSilder) + (w.mBallisticReloadObj.activeSelf ? " RELOAD" : "") + " shots " + shots
             + " | missile " + Gauge(w.mLaserSilder) + (w.m_followBt.activeSelf ? "" : " (none)") + (w.mMissileReloadObj.activeSelf ? " RELOAD" : "")
             + " | laser " + w.mPowSlider.value.ToString("F2") + (w.mPowerButtom.activeSelf ? " READY" : "") + (w.mLaserObj.activeSelf ? " OPEN" : "")
             + " | shield " + (w.m_fishBt.activeSelf ? w.m_fishlable.text : "-") + (w.bWudi ? " ON" : "")

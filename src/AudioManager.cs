@@ -59,10 +59,15 @@ public class AudioManager : MonoBehaviour
 
     /// <summary>
     /// Sets the clip (a path, or a DB_Audio name) on an AudioSource of _obj, adding one when it has
-    /// none, then plays or stops it. An unknown name is logged and plays nothing.
+    /// none, then plays or stops it. An unknown name is logged and plays nothing; while the "Sound"
+    /// setting is 0 (or unsaved) nothing is set up.
     /// </summary>
     private void Play(GameObject _obj, string _clip, bool _isPath, float _volume, bool _loop, bool _play)
     {
+        if (PlayerPrefs.GetInt("Sound") == 0)
+        {
+            return;
+        }
         string path = _clip;
         if (!_isPath)
         {

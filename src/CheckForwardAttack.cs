@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The firing-line trigger of an enemy: while the player ("WW2") is inside, the enemy tries to
-/// fire.
+/// fire, unless it is holding its heading after a burst (FreezeDirection).
 /// </summary>
 public class CheckForwardAttack : MonoBehaviour
 {
@@ -20,7 +20,7 @@ public class CheckForwardAttack : MonoBehaviour
 
     private void CheckPlayer(Collider _other)
     {
-        if (mEnemyAi == null)
+        if (mEnemyAi == null || mEnemyAi.mCurrentPlaneState == EnemyAi.PlaneState.FreezeDirection)
         {
             return;
         }

@@ -1125,7 +1125,6 @@ public class EnemyAi : MonoBehaviour
     private void Fire()
     {
         bStartAttack = true;
-        bEnbleAttack = false;
         BallisticsFire();
         mStartAttackTime = Time.time;
         mLastAttackTime = Time.time;

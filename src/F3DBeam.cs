@@ -22,7 +22,7 @@ public class F3DBeam : MonoBehaviour
         {
             return;
         }
-        HealthManager target = hit.collider.GetComponent<HealthManager>();
+        HealthManager target = hit.transform.GetComponent<HealthManager>();
         if (target != null && target.IsHitBy(mBulletBelong) && Time.time - mLastHitTime >= mCoolingTime)
         {
             mLastHitTime = Time.time;

@@ -25,7 +25,7 @@ public class F3DProjectile : MonoBehaviour
         RaycastHit hit;
         if (step > 0 && Physics.Raycast(transform.position, transform.forward, out hit, step, 1 << 11))
         {
-            HealthManager target = hit.collider.GetComponent<HealthManager>();
+            HealthManager target = hit.transform.GetComponent<HealthManager>();
             // A target of the same side is passed through.
             if (target != null && target.IsHitBy(mBulletBelong))
             {

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// A hittable part of a plane (on layer 11 with a collider). Hands damage to the plane's EnemyAi,
-/// or to the player's FlightOnHit.
+/// A hittable part of a plane (on layer 11 with a collider, or on the Rigidbody above one). Hands
+/// damage to the plane's EnemyAi, or to the player's FlightOnHit.
 /// </summary>
 public class HealthManager : MonoBehaviour
 {

@@ -15,20 +15,23 @@ public class UIPause : MonoBehaviour
     }
 
     /// <summary>
-    /// Shows the panel over _window (the object carrying UIPlayWindow).
+    /// Shows the panel over _window (the object carrying UIPlayWindow) and stops the battle's clock.
     /// </summary>
     public void Show(GameObject _window)
     {
         mWindow = _window;
         gameObject.SetActive(true);
+        Time.timeScale = 0;
     }
 
     /// <summary>
-    /// The continue button: hides the panel and brings the camera back behind the plane.
+    /// The continue button: hides the panel, starts the battle's clock again and brings the camera
+    /// back behind the plane.
     /// </summary>
     public void OnContinue()
     {
         gameObject.SetActive(false);
+        Time.timeScale = 1;
         mWindow.GetComponent<UIPlayWindow>()._logic.StartToinit();
     }
 }

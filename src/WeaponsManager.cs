@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// The three weapons of a plane (gun, laser, missile). One fires at a time: a shot every rate
-/// seconds through F3DPool, or, for the continuous effects (ids 8 to 11), one effect kept until
-/// Stop.
+/// seconds through F3DPool, or, for the lasting effects (the shotgun, id 4, and ids 8 to 11), one
+/// effect kept until Stop.
 /// </summary>
 public class WeaponsManager : MonoBehaviour
 {
@@ -96,7 +96,7 @@ public class WeaponsManager : MonoBehaviour
         Stop();
         mFiring = _weapon;
         int id = _weapon.mType.Id;
-        if (id >= 8 && id <= 11)
+        if (id == 4 || id >= 8 && id <= 11)
         {
             mContinuous = Spawn(_weapon);
             return;

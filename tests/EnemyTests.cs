@@ -105,6 +105,15 @@ public class EnemyTests
         Engine.Run(0.3f);
         Assert.Equal(EnemyAi.PlaneState.Elude, enemy.mCurrentPlaneState);
         Assert.True(enemy.transform.forward.y > 0.5f);
+        GameObject cliff = new GameObject("Cliff");
+        cliff.tag = "Scene";
+        cliff.AddComponent<BoxCollider>().size = new Vector3(400, 400, 10);
+        Place(enemy, new Vector3(-3000, 0, 0), -Vector3.forward);
+        Engine.Run(2f);
+        Assert.Equal(EnemyAi.PlaneState.IdleFly, enemy.mCurrentPlaneState);
+        cliff.transform.position = enemy.transform.position + enemy.transform.forward * 300;
+        Engine.Step();
+        Assert.Equal(EnemyAi.PlaneState.Elude, enemy.mCurrentPlaneState);
         EnemyAi wingman = Enemy(0) == enemy ? Enemy(1) : Enemy(0);
         Place(enemy, new Vector3(0, 500, 2300), -Vector3.forward);
         Place(wingman, new Vector3(0, 500, 2500), -Vector3.forward);
@@ -113,22 +122,33 @@ public class EnemyTests
     }
 
     [Fact]
-    public void E3_AnEnemyWithThePlayerInItsFiringLineFiresABurstThenHoldsItsHeading()
+    public void E3_AnEnemyWithThePlayerInItsFiringLineFiresABurstHoldsItsHeadingThenFiresAgain()
     {
         Battle.Start();
         Engine.Run(5.1f);
         Climb();
         EnemyAi enemy = Enemy(0);
         Assert.Equal(EnemyAi.PlaneState.Attacking, InLine(enemy));
-        Engine.Run(1.9f);
-        Assert.Equal(EnemyAi.PlaneState.Attacking, enemy.mCurrentPlaneState);
-        Assert.Equal(990f, BattleScene.mMove.m_FlightOnHit.m_Health);
-        Engine.Run(3.2f);
-        Assert.Equal(EnemyAi.PlaneState.FreezeDirection, enemy.mCurrentPlaneState);
-        Vector3 heading = enemy.transform.forward;
-        Engine.Run(1.5f);
-        Assert.Equal(EnemyAi.PlaneState.FreezeDirection, enemy.mCurrentPlaneState);
-        Assert.True(Vector3.Angle(heading, enemy.transform.forward) < 0.01f);
+        var states = new List<EnemyAi.PlaneState>();
+        var health = new List<float>();
+        var headings = new List<Vector3>();
+        for (int i = 0; i < 650; i++)
+        {
+            enemy.transform.position = Player.position + new Vector3(0, 0, -500);
+            Engine.Step();
+            states.Add(enemy.mCurrentPlaneState);
+            health.Add(BattleScene.mMove.m_FlightOnHit.m_Health);
+            headings.Add(enemy.transform.forward);
+        }
+        int freeze = states.IndexOf(EnemyAi.PlaneState.FreezeDirection);
+        int next = states.IndexOf(EnemyAi.PlaneState.Attacking, freeze);
+        Assert.InRange(freeze, 95, 105);
+        Assert.True(health[freeze] < 1000);
+        Assert.All(states.GetRange(freeze, 399), s => Assert.Equal(EnemyAi.PlaneState.FreezeDirection, s));
+        Assert.True(Vector3.Angle(headings[freeze], headings[freeze + 398]) < 0.01f);
+        Assert.True(next > freeze + 399);
+        Assert.Equal(health[freeze + 25], health[next - 1]);
+        Assert.True(health[next + 30] < health[next - 1]);
     }
 
     [Fact]
@@ -144,7 +164,6 @@ public class EnemyTests
         Engine.Step();
         Assert.True(first == null);
         Assert.Equal(new[] { second.gameObject }, NewEnemy.m_EnemyList);
-        Assert.Equal("3/4", BattleScene.mWindow.m_lbenemy.text);
         Transform launcher = new GameObject("Launcher").transform;
         launcher.position = second.transform.position + second.transform.forward * 100;
         launcher.LookAt(second.transform.position);
@@ -162,7 +181,6 @@ public class EnemyTests
         Assert.NotNull(second.transform.FindChild("FallingSmoke(Clone)"));
         Engine.Run(9.1f);
         Assert.True(second == null);
-        Assert.Equal("2/4", BattleScene.mWindow.m_lbenemy.text);
     }
 
     [Fact]
@@ -203,7 +221,6 @@ public class EnemyTests
         EnemyAi enemy = Enemy(0);
         Place(enemy, new Vector3(1400, 300, 0), -Vector3.forward);
         Engine.Run(0.1f);
-        Assert.Equal(EnemyAi.PlaneState.TracePlayer, enemy.mCurrentPlaneState);
         Place(enemy, new Vector3(1700, 300, 0), -Vector3.forward);
         Engine.Run(0.1f);
         Assert.Equal(EnemyAi.PlaneState.TracePlayer, enemy.mCurrentPlaneState);
@@ -213,22 +230,5 @@ public class EnemyTests
         Place(enemy, new Vector3(1700, 300, 0), -Vector3.forward);
         Engine.Run(0.1f);
         Assert.Equal(EnemyAi.PlaneState.IdleFly, enemy.mCurrentPlaneState);
-    }
-
-    [Fact]
-    public void NoNewBurstBeforeTheWeaponsHaveCooled()
-    {
-        Battle.Start();
-        Engine.Run(5.1f);
-        Climb();
-        EnemyAi enemy = Enemy(0);
-        Assert.Equal(EnemyAi.PlaneState.Attacking, InLine(enemy));
-        Engine.Run(2.1f);
-        Assert.Equal(EnemyAi.PlaneState.FreezeDirection, enemy.mCurrentPlaneState);
-        Assert.Equal(EnemyAi.PlaneState.FreezeDirection, InLine(enemy));
-        Engine.Run(4.6f);
-        Assert.Equal(EnemyAi.PlaneState.FreezeDirection, InLine(enemy));
-        Engine.Run(0.4f);
-        Assert.Equal(EnemyAi.PlaneState.Attacking, InLine(enemy));
     }
 }

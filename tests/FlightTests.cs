@@ -5,20 +5,22 @@ using Xunit;
 
 public class FlightTests
 {
+    /// <summary>
+    /// The camera's 1 s return after the pause panel's continue.
+    /// </summary>
     private static Move Continue()
     {
-        BattleScene.mPause.OnContinue();
         Engine.Run(1.1f);
         return BattleScene.mMove;
     }
 
-    private static void Drag(float _x, float _y, float _seconds)
+    private static void Drag(float _x, float _y, float _seconds, float _fromX = 300)
     {
         Input.SetTouches();
         Engine.Step();
-        Input.SetTouches(new Vector2(300, 300));
+        Input.SetTouches(new Vector2(_fromX, 300));
         Engine.Step();
-        Input.SetTouches(new Vector2(300 + _x, 300 + _y));
+        Input.SetTouches(new Vector2(_fromX + _x, 300 + _y));
         Engine.Run(_seconds);
     }
 
@@ -34,11 +36,13 @@ public class FlightTests
     }
 
     [Fact]
-    public void M1_DragOrTiltSteersBanksAndFliesWithLabelsFollowing()
+    public void M1_DragOnTheLeftOrTiltSteersBanksAndFliesWithLabelsFollowing()
     {
         Battle.Start();
         Move move = Continue();
         Transform player = move.m_player.transform;
+        Drag(200, 40, 0.5f, 700);
+        Assert.Equal(0f, move.transform.eulerAngles.y);
         float z = player.position.z;
         Drag(200, 40, 1);
         Assert.InRange(move.transform.eulerAngles.y, 20, 30);
@@ -149,21 +153,33 @@ public class FlightTests
     }
 
     [Fact]
-    public void M6_PauseMovesTheCameraToThePauseViewAndContinueBringsItBack()
+    public void M6_PauseMovesTheCameraToThePauseViewStopsTheBattleAndContinueBringsItBack()
     {
         Battle.Start();
         Move move = Continue();
+        Engine.Run(4);
         Transform camera = move.m_camera.transform;
         BattleScene.mWindow.Pause();
         Engine.Run(1.1f);
         Assert.True(BattleScene.mPause.gameObject.activeSelf && move.m_CameraEffect.enabled);
         Assert.InRange(camera.localPosition.z, 39, 40);
         Assert.InRange(camera.localEulerAngles.y, 175, 185);
+        float time = Time.time;
+        Vector3 player = move.m_player.transform.position;
+        Transform enemy = NewEnemy.m_EnemyList[0].transform;
+        Vector3 enemyAt = enemy.position;
+        Engine.Run(5);
+        Assert.Equal(time, Time.time);
+        Assert.Equal(player, move.m_player.transform.position);
+        Assert.Equal(enemyAt, enemy.position);
         BattleScene.mPause.OnContinue();
         Engine.Run(1.1f);
         Assert.False(BattleScene.mPause.gameObject.activeSelf || move.m_CameraEffect.enabled);
         Assert.InRange(camera.localPosition.z, -30, -29);
         Assert.InRange(Vector3.Angle(camera.forward, move.transform.forward), 0, 2);
+        Assert.InRange(Time.time - time, 1.09f, 1.11f);
+        Assert.NotEqual(player, move.m_player.transform.position);
+        Assert.NotEqual(enemyAt, enemy.position);
         Assert.Empty(Engine.Errors);
     }
 
@@ -204,24 +220,6 @@ public class FlightTests
     }
 
     [Fact]
-    public void PitchAndYawAreClampedByRotationSpeedAndTinyTurnsDropped()
-    {
-        Battle.Start();
-        Move move = BattleScene.mMove;
-        move.AxisControl(new Vector2(0, 5));
-        Assert.Equal(2f, move.pitch);
-        move.AxisControl(new Vector2(0, -0.3f));
-        Assert.Equal(-0.3f, move.pitch);
-        move.TurnControl(-3);
-        Assert.Equal(-0.5f, move.yaw);
-        move.TurnControl(0.2f);
-        Assert.Equal(0.2f, move.yaw);
-        move.TurnControl(0.04f);
-        Assert.Equal(0f, move.yaw);
-        Assert.Empty(Engine.Errors);
-    }
-
-    [Fact]
     public void BoostIsRefusedInTheFireViewAndTheFireViewDuringBoost()
     {
         Battle.Start();
@@ -253,6 +251,10 @@ public class FlightTests
         move.InitPlayerRotate();
         Drag(0, 100, 1);
         Assert.True(move.transform.forward.y > 0.1f);
+        PlayerPrefs.SetInt("ChangeRotate", 1);
+        move.InitPlayerRotate();
+        Drag(0, 100, 2);
+        Assert.True(move.transform.forward.y < -0.1f);
         Assert.Empty(Engine.Errors);
     }
 

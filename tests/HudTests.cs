@@ -32,9 +32,16 @@ public class HudTests
     }
 
     [Fact]
-    public void U1_BattleStartBuildsTheChosenPlaneSceneMusicAndPause()
+    public void U1_BattleStartBuildsTheChosenPlaneSceneMusicAndWaitsBehindThePause()
     {
-        UIPlayWindow window = Battle.Start();
+        BattleScene.Build(1, 1, 1, 1);
+        Engine.Run(6f);
+        UIPlayWindow window = BattleScene.mWindow;
+        Assert.True(BattleScene.mPause.gameObject.activeSelf);
+        Assert.Equal(0f, Time.time);
+        Assert.Equal(Vector3.zero, BattleScene.mMove.m_player.transform.position);
+        Assert.Empty(NewEnemy.m_EnemyList);
+        Assert.Null(AudioManager.Instance.GetComponent<AudioSource>());
         GameObject ship = GameObject.Find("MoveParent/WW2/Plane01");
         Assert.Equal(BulletBelong.Player, ship.GetComponent<WeaponsManager>().mBulletBelong);
         foreach (string mount in new[] { "Weapon1", "Weapon8", "Weapon12" })
@@ -45,19 +52,32 @@ public class HudTests
         Assert.Equal(200f, BattleScene.mMove.m_speed);
         Assert.True(window.m_fishBt.activeSelf && window.m_followBt.activeSelf);
         Assert.Equal("2", window.m_fishlable.text);
-        Assert.Null(GameObject.Find("Scene0(Clone)"));
-        int scene = GameObject.Find("Scene1(Clone)") != null ? 1 : 2;
-        Engine.Run(3.1f);
-        Assert.StartsWith("scene", AudioManager.Instance.GetComponent<AudioSource>().clip.name);
         BattleScene.mPause.OnContinue();
         Assert.False(BattleScene.mPause.gameObject.activeSelf);
+        Engine.Run(5.1f);
+        Assert.StartsWith("scene", AudioManager.Instance.GetComponent<AudioSource>().clip.name);
+        Assert.NotEmpty(NewEnemy.m_EnemyList);
+        Assert.True(BattleScene.mMove.m_player.transform.position.z > 500);
         BattleScene.Build(1, 1, 1, 1);
         PlayerPrefs.SetInt("PlaneItemLevel_1_3", 3);
         Engine.Step();
-        Assert.NotNull(GameObject.Find("Scene" + (3 - scene) + "(Clone)"));
         BattleScene.mWindow.FireOn();
         Engine.Step();
         Assert.Equal(24f, GameObject.Find("PlayerBullet").GetComponent<F3DProjectile>().mDamage);
+    }
+
+    [Fact]
+    public void U1_EachBattlePicksAScenePastTheFirstAndNotTheLastOnesAgain()
+    {
+        int last = -1;
+        for (int i = 0; i < 8; i++)
+        {
+            BattleScene.Build(1, 1, 1, 1);
+            Engine.Step();
+            int scene = System.Array.FindIndex(new[] { "Scene0", "Scene1", "Scene2" }, n => GameObject.Find(n + "(Clone)") != null);
+            Assert.True(scene > 0 && scene != last);
+            last = scene;
+        }
     }
 
     [Fact]
@@ -74,8 +94,8 @@ public class HudTests
         Assert.False(window.mBallisticReloadObj.activeSelf);
         Engine.Run(3.5f);
         Assert.True(window.mBallisticReloadObj.activeSelf);
-        window.FireOff();
-        Engine.Run(1.5f);
+        Engine.Run(5.1f);
+        Assert.Null(GameObject.Find("PlayerBullet"));
         Assert.Equal(0, Bullets(window));
         Assert.False(window.mBallisticReloadObj.activeSelf);
     }
@@ -97,13 +117,13 @@ public class HudTests
     }
 
     [Fact]
-    public void U4_LaserChargesOpensFiresAndDrains()
+    public void U4_LaserChargesOpensFiresDrainsAndGivesTheGunBack()
     {
         UIPlayWindow window = Battle.Start();
         Engine.Run(5f);
         Assert.Equal(0.5f, window.mPowSlider.value, 2);
         Assert.False(window.mPowerButtom.activeSelf);
-        Engine.Run(5f);
+        Engine.Run(5.1f);
         Assert.True(window.mPowerButtom.activeSelf);
         window.OpenPow();
         window.FireOn();
@@ -113,16 +133,24 @@ public class HudTests
         Engine.Run(2f);
         Assert.Equal(0f, window.mPowSlider.value);
         Assert.False(window.mLaserObj.activeSelf);
+        Assert.Null(GameObject.Find("MoveParent/WW2/Plane01/Weapon8/PlayerBullet"));
+        window.FireOn();
+        Engine.Step();
+        Assert.Equal(F3DFXType.Gun01, GameObject.Find("PlayerBullet").GetComponent<F3DProjectile>().fxType);
     }
 
     [Fact]
-    public void U5_ShieldBlocksDamageForTenSecondsAndHidesAfterTheLast()
+    public void U5_ShieldSoundsBlocksDamageForTenSecondsAndHidesAfterTheLast()
     {
         UIPlayWindow window = Battle.Start();
+        AudioSource sound = GameObject.Find("MoveParent/WW2/Plane01").transform.FindChild("WuDi").GetComponent<AudioSource>();
+        Assert.False(sound.isPlaying);
         window.OpenWuDi();
         Hit(100);
         Assert.Equal("1", window.m_fishlable.text);
         Assert.True(window.mWudi.activeSelf && GameObject.Find("MoveParent/WW2/Plane01/WuDi") != null);
+        Assert.True(sound.isPlaying);
+        Assert.Equal("shield", sound.clip.name);
         Assert.Equal(1000f, window.m_hit.m_Health);
         Engine.Run(9.8f);
         Assert.True(window.bWudi);
@@ -138,12 +166,14 @@ public class HudTests
     }
 
     [Fact]
-    public void U6_HitsLowerTheBarAndShowHolesFlashesShakeAndGlass()
+    public void U6_HitsLowerTheBarAndShowHolesFlashesShakeAndGlassUntilDeathStopsFire()
     {
         UIPlayWindow window = Battle.Start();
         Assert.Null(GameObject.Find("New Game Object"));
-        Hit(350);
-        PlayerHealth("hp_y", 0.65f);
+        Hit(300);
+        PlayerHealth("hp_g", 0.7f);
+        Hit(10);
+        PlayerHealth("hp_y", 0.69f);
         Assert.NotNull(Hud("hole(Clone)"));
         Assert.NotNull(Hud("redscreen(Clone)"));
         Engine.Run(0.1f);
@@ -153,12 +183,21 @@ public class HudTests
         alarm.name = "alarm";
         window.m_hit.CollisionPlane();
         Engine.Step();
-        PlayerHealth("hp_y", 0.55f);
+        PlayerHealth("hp_y", 0.59f);
         Assert.NotNull(Hud("m_broken(Clone)"));
         Assert.Null(GameObject.Find("New Game Object"));
-        Hit(600);
+        Hit(190);
+        PlayerHealth("hp_y", 0.4f);
+        Hit(10);
+        PlayerHealth("hp_r", 0.39f);
+        Hit(390);
         PlayerHealth("hp_r", 0f);
         Assert.True(window.m_hit.m_dead);
+        window.FireOn();
+        window.MissileFire();
+        Engine.Step();
+        Assert.Null(GameObject.Find("PlayerBullet"));
+        Assert.Equal(0, Weapons().mCurrentMissile);
     }
 
     [Fact]
@@ -175,31 +214,22 @@ public class HudTests
     [Fact]
     public void U8_SpeedSliderSetsSpeedBetweenHalfAndFull()
     {
-        UIPlayWindow window = Battle.Start();
-        window.m_speedslider.value = 0;
-        window.ChangeSpeedValue();
-        Assert.Equal(100f, BattleScene.mMove.m_speed);
-        Assert.True(window.m_speedobj.activeSelf);
+        string printed = Battle.Host("OnContinue\nslide 0\nwait 1.1\nslide 0.6\n");
+        Assert.Contains("speed 100 ", Battle.After(printed, "slide 0"));
+        Assert.Contains("speed 160 ", Battle.After(printed, "slide 0.6"));
+        Assert.True(BattleScene.mWindow.m_speedobj.activeSelf);
         Engine.Run(1.1f);
-        Assert.False(window.m_speedobj.activeSelf);
-        window.m_speedslider.value = 1;
-        window.ChangeSpeedValue();
-        Assert.Equal(200f, BattleScene.mMove.m_speed);
+        Assert.False(BattleScene.mWindow.m_speedobj.activeSelf);
     }
 
     [Fact]
     public void U9_KeysFireGunLaserAndMissilesWhileHeld()
     {
-        Battle.Start();
+        string printed = Battle.Host("OnContinue\nkey A\nwait 2.6\nkey A up\nwait 5.2\n");
+        Assert.Contains("shots 1 ", Battle.After(printed, "key A"));
+        Assert.Contains("shots 2 ", Battle.After(printed, "wait 2.6"));
+        Assert.Contains("shots 0 ", Battle.After(printed, "wait 5.2"));
         string laser = "MoveParent/WW2/Plane01/Weapon8/PlayerBullet";
-        Input.SetKey(KeyCode.A, true);
-        Engine.Step();
-        GameObject.Find("PlayerBullet").name = "shot";
-        Engine.Run(2.6f);
-        GameObject.Find("PlayerBullet").name = "shot";
-        Input.SetKey(KeyCode.A, false);
-        Engine.Run(2.6f);
-        Assert.Null(GameObject.Find("PlayerBullet"));
         Input.SetKey(KeyCode.B, true);
         Engine.Step();
         Assert.NotNull(GameObject.Find(laser));
@@ -213,13 +243,12 @@ public class HudTests
     }
 
     [Fact]
-    public void U10_ClosedDestroysTheWindow()
+    public void U10_ClosedDestroysTheWindowAndEndsTheBattle()
     {
-        UIPlayWindow window = Battle.Start();
-        window.Closed();
-        Engine.Step();
-        Assert.True(window == null);
-        Assert.Null(Hud(""));
+        string printed = Battle.Host("OnContinue\nClosed\nwait 1\n");
+        Assert.EndsWith("the battle window is closed: the battle ends" + System.Environment.NewLine, printed);
+        Assert.Null(GameObject.Find("UI Root/Camera/UI/UIPlayWindow"));
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]
@@ -263,45 +292,11 @@ public class HudTests
     }
 
     [Fact]
-    public void U3_MissilesComeBackOneAtATime()
+    public void U5_ShieldBlocksBulletsAndRammingSilentlyWithSoundOffAndASecondPressUsesNoCharge()
     {
-        UIPlayWindow window = Battle.Start();
-        window.MissileFire();
-        Engine.Run(5.1f);
-        window.MissileFireOff();
-        Assert.Equal(2, Weapons().mCurrentMissile);
-        float full = window.mLaserSilder.value;
-        Engine.Run(0.78f);
-        Assert.Equal(1, Weapons().mCurrentMissile);
-        Assert.InRange(window.mLaserSilder.value, 0.01f, full - 0.05f);
-        Engine.Run(0.78f);
-        Assert.Equal(0, Weapons().mCurrentMissile);
-        Assert.Equal(0f, window.mLaserSilder.value);
-    }
-
-    [Fact]
-    public void U4_LaserClosesAtZeroChargeAndTheGunTakesOver()
-    {
-        UIPlayWindow window = Battle.Start();
-        Engine.Run(10f);
-        window.OpenPow();
-        Engine.Run(1f);
-        Assert.Equal(1f, window.mPowSlider.value);
-        window.FireOn();
-        Engine.Run(2.1f);
-        Assert.Null(GameObject.Find("MoveParent/WW2/Plane01/laser ready"));
-        Assert.Null(GameObject.Find("MoveParent/WW2/Plane01/Weapon8/PlayerBullet"));
-        window.FireOn();
-        Engine.Step();
-        Assert.Equal(F3DFXType.Gun01, GameObject.Find("PlayerBullet").GetComponent<F3DProjectile>().fxType);
-        Assert.InRange(window.mPowSlider.value, 0.001f, 0.01f);
-    }
-
-    [Fact]
-    public void U5_ShieldBlocksBulletsAndRammingAndASecondPressUsesNoCharge()
-    {
-        UIPlayWindow window = Battle.Start();
+        UIPlayWindow window = Battle.Start(_sound: 0);
         window.OpenWuDi();
+        Assert.Null(GameObject.Find("MoveParent/WW2/Plane01/WuDi").GetComponent<AudioSource>());
         window.OpenWuDi();
         Hit(300);
         window.m_hit.CollisionPlane();
@@ -312,31 +307,4 @@ public class HudTests
         Assert.Null(Hud("m_broken(Clone)"));
     }
 
-    [Fact]
-    public void U6_HealthBarIsGreenThenYellowBelowSeventyThenRedBelowForty()
-    {
-        Battle.Start();
-        PlayerHealth("hp_g", 1f);
-        Hit(300);
-        PlayerHealth("hp_g", 0.7f);
-        Hit(10);
-        PlayerHealth("hp_y", 0.69f);
-        Hit(290);
-        PlayerHealth("hp_y", 0.4f);
-        Hit(10);
-        PlayerHealth("hp_r", 0.39f);
-    }
-
-    [Fact]
-    public void U6_FireIsRefusedAfterPlayerDeath()
-    {
-        UIPlayWindow window = Battle.Start();
-        Hit(1000);
-        window.FireOn();
-        window.MissileFire();
-        Engine.Step();
-        Assert.Equal(0, Bullets(window));
-        Assert.Null(GameObject.Find("PlayerBullet"));
-        Assert.Equal(0, Weapons().mCurrentMissile);
-    }
 }

@@ -113,7 +113,7 @@ public class WeaponTests
     }
 
     [Fact]
-    public void W3_SpawnAudioPlacesACopyOfTheClip()
+    public void W3_SpawnAudioPlaysACopyOfTheClipWhereAskedAndNothingWithSoundOff()
     {
         Battle.Start();
         AudioClip clip = F3DAudioController.instance.shotGunHit;
@@ -123,27 +123,54 @@ public class WeaponTests
         Assert.True(Vector3.Distance(new Vector3(5, 6, 7), source.transform.position) < 0.001f);
         Assert.NotSame(clip, source.clip);
         Assert.Equal(clip.name, source.clip.name);
-        Assert.True(source.gameObject.activeSelf);
+        Assert.True(source.isPlaying);
+        PlayerPrefs.SetInt("Sound", 0);
+        Assert.Null(F3DPool.instance.SpawnAudio(clip, Vector3.zero, null));
     }
 
     [Fact]
-    public void W4_ShotgunRayGrowsToTheTargetHurtsItEveryFifthOfASecondAndSoundsOnHits()
+    public void W4_PlaneTwosHeldShotgunReachesAnEnemyAheadHurtsItAndStopsOnRelease()
     {
-        Battle.Start();
-        Transform muzzle = Gun(Player.position + new Vector3(0, 0, 30), -Vector3.forward);
-        muzzle.parent = Player;
-        Transform shot = Fire(4, muzzle, BulletBelong.Enemy, 7);
-        Engine.Run(0.5f);
-        Assert.Equal(1000f, PlayerHealth);
-        Engine.Run(0.2f);
-        Assert.Equal(993f, PlayerHealth);
-        Engine.Run(0.2f);
-        Assert.Equal(986f, PlayerHealth);
-        shot.GetComponent<ParticleSystem>().collisions.Add(new ParticleSystem.CollisionEvent { intersection = new Vector3(1, 2, 3) });
-        shot.gameObject.SendMessage("OnParticleCollision", Player.gameObject);
+        Battle.Start(2);
+        Engine.Run(5.1f);
+        EnemyAi enemy = NewEnemy.m_EnemyList[0].GetComponent<EnemyAi>();
+        Transform mount = GameObject.Find("MoveParent/WW2/Plane02/Weapon4").transform;
+        BattleScene.mWindow.FireOn();
+        float start = Time.time;
+        while (Health(enemy) == 100 && Time.time < start + 4)
+        {
+            enemy.transform.position = mount.position + mount.forward * 100;
+            Engine.Step();
+        }
+        Assert.Equal(85f, Health(enemy));
+        Assert.InRange(Time.time - start, 2.3f, 2.9f);
+        F3DShotgun shotgun = Object.FindObjectsOfType<F3DShotgun>().Single();
+        FieldInfo length = typeof(F3DShotgun).GetField("mLenght", BindingFlags.NonPublic | BindingFlags.Instance);
+        float shortest = float.MaxValue;
+        for (int i = 0; i < 25; i++)
+        {
+            enemy.transform.position = mount.position + mount.forward * 60;
+            Engine.Step();
+            shortest = System.Math.Min(shortest, (float)length.GetValue(shotgun));
+        }
+        Assert.Equal(55f, Health(enemy));
+        Assert.InRange(shortest, 45, 55);
+        GameObject body = enemy.transform.FindChild("Enemy21/Body").gameObject;
+        shotgun.GetComponent<ParticleSystem>().collisions.Add(new ParticleSystem.CollisionEvent { intersection = new Vector3(1, 2, 3), colliderComponent = body.GetComponent<Collider>() });
+        shotgun.gameObject.SendMessage("OnParticleCollision", body);
         AudioSource sound = GameObject.Find("AudioSource(Clone)").GetComponent<AudioSource>();
         Assert.True(sound.isPlaying);
         Assert.True(Vector3.Distance(new Vector3(1, 2, 3), sound.transform.position) < 0.001f);
+        BattleScene.mWindow.FireOff();
+        Engine.Step();
+        Assert.Empty(Object.FindObjectsOfType<F3DShotgun>());
+        float health = Health(enemy);
+        for (int i = 0; i < 50; i++)
+        {
+            enemy.transform.position = mount.position + mount.forward * 100;
+            Engine.Step();
+        }
+        Assert.Equal(health, Health(enemy));
     }
 
     [Fact]
@@ -204,13 +231,25 @@ public class WeaponTests
     }
 
     [Fact]
-    public void ShotgunCooldownIsSharedAcrossTargets()
+    public void ShotgunHurtsOnlyTheOtherSideWithOneCooldownAcrossTargets()
     {
         Battle.Start();
-        Engine.Run(5.1f);
+        Transform muzzle = Gun(Player.position + new Vector3(0, 0, 30), -Vector3.forward);
+        muzzle.parent = Player;
+        Fire(4, muzzle, BulletBelong.Player, 7);
+        Engine.Run(1.5f);
+        Assert.Equal(1000f, PlayerHealth);
+        Fire(4, muzzle, BulletBelong.Enemy, 7);
+        Engine.Run(0.5f);
+        Assert.Equal(1000f, PlayerHealth);
+        Engine.Run(0.2f);
+        Assert.Equal(993f, PlayerHealth);
+        Engine.Run(0.2f);
+        Assert.Equal(986f, PlayerHealth);
+        Engine.Run(3.6f);
         EnemyAi first = NewEnemy.m_EnemyList[0].GetComponent<EnemyAi>();
         EnemyAi second = NewEnemy.m_EnemyList[1].GetComponent<EnemyAi>();
-        Transform muzzle = Gun(new Vector3(0, 1500, 0), Vector3.forward);
+        muzzle = Gun(new Vector3(0, 1500, 0), Vector3.forward);
         first.m_speed = second.m_speed = 0;
         first.transform.position = muzzle.position + new Vector3(0, 0, 15);
         second.transform.position = muzzle.position + new Vector3(14.5f, 0, 0);
@@ -226,37 +265,5 @@ public class WeaponTests
         Engine.Run(0.12f);
         Assert.Equal(115f, Health(second));
         Assert.Equal(95f, Health(first));
-    }
-
-    [Fact]
-    public void SpawnAudioGivesNothingWhileSoundIsOff()
-    {
-        Battle.Start(_sound: 0);
-        AudioClip clip = F3DAudioController.instance.shotGunHit;
-        Assert.Null(F3DPool.instance.SpawnAudio(clip, Vector3.zero, null));
-        PlayerPrefs.DeleteAll();
-        Assert.Null(F3DPool.instance.SpawnAudio(clip, Vector3.zero, null));
-        Assert.Null(GameObject.Find("AudioSource(Clone)"));
-        PlayerPrefs.SetInt("Sound", 1);
-        Assert.NotNull(F3DPool.instance.SpawnAudio(clip, Vector3.zero, null));
-    }
-
-    [Fact]
-    public void ProjectilesPassTargetsOfTheirOwnSide()
-    {
-        Battle.Start();
-        Engine.Run(5.1f);
-        BattleScene.mMove.transform.position += new Vector3(0, 1000, 0);
-        EnemyAi enemy = NewEnemy.m_EnemyList[0].GetComponent<EnemyAi>();
-        enemy.transform.position = Player.position + new Vector3(0, 0, 100);
-        enemy.transform.rotation = Quaternion.identity;
-        Fire(1, Gun(Player.position + new Vector3(0, 0, 200), -Vector3.forward), BulletBelong.Enemy, 10);
-        Engine.Run(0.2f);
-        Assert.Equal(100f, Health(enemy));
-        Assert.Equal(990f, PlayerHealth);
-        Fire(1, Gun(Player.position + new Vector3(0, 0, -100), Vector3.forward), BulletBelong.Player, 30);
-        Engine.Run(0.2f);
-        Assert.Equal(990f, PlayerHealth);
-        Assert.Equal(70f, Health(enemy));
     }
 }

@@ -95,6 +95,22 @@ namespace UnityEngine
 
         public void Play() { isPlaying = true; }
         public void Stop() { isPlaying = false; }
+
+        /// <summary>
+        /// Plays its clip when its object becomes active (the engine's playOnAwake, on by default),
+        /// and stops when it is hidden.
+        /// </summary>
+        internal override void Activate(bool _before)
+        {
+            if (!_before && isActiveAndEnabled && clip != null)
+            {
+                Play();
+            }
+            else if (!isActiveAndEnabled)
+            {
+                Stop();
+            }
+        }
     }
 
     public class GUITexture : Behaviour
@@ -114,6 +130,7 @@ namespace UnityEngine
         public struct CollisionEvent
         {
             public Vector3 intersection;
+            public Component colliderComponent;
         }
 
         /// <summary>
@@ -123,10 +140,20 @@ namespace UnityEngine
 
         public int safeCollisionEventSize { get { return collisions.Count; } }
 
+        /// <summary>
+        /// The collisions with _other not yet reported, each reported once.
+        /// </summary>
         public int GetCollisionEvents(GameObject _other, CollisionEvent[] _events)
         {
-            int n = Math.Min(collisions.Count, _events.Length);
-            collisions.CopyTo(0, _events, 0, n);
+            int n = 0;
+            foreach (CollisionEvent e in collisions.ToArray())
+            {
+                if (n < _events.Length && e.colliderComponent.gameObject == _other)
+                {
+                    _events[n++] = e;
+                    collisions.Remove(e);
+                }
+            }
             return n;
         }
     }

@@ -22,7 +22,6 @@ namespace UnityEngine
         private static List<Pending> s_Invokes = new List<Pending>();
         private static List<KeyValuePair<Object, double>> s_Destroys = new List<KeyValuePair<Object, double>>();
         private static HashSet<KeyValuePair<Collider, Collider>> s_Touching = new HashSet<KeyValuePair<Collider, Collider>>();
-        internal static long s_Steps;
 
         /// <summary>
         /// Everything the scripts logged as an error, exceptions in their methods included.
@@ -48,7 +47,8 @@ namespace UnityEngine
             s_Invokes = new List<Pending>();
             s_Destroys.Clear();
             s_Touching.Clear();
-            s_Steps = 0;
+            Time.s_Time = 0;
+            Time.timeScale = 1;
             Errors.Clear();
             Input.Reset();
             Resources.s_Assets.Clear();
@@ -82,7 +82,8 @@ namespace UnityEngine
 
         /// <summary>
         /// Host-facing: one pass of the player loop: Start of new behaviours, FixedUpdate, trigger
-        /// overlaps, Update, due Invokes, due Destroys; then the clock moves one step.
+        /// overlaps, Update, due Invokes, due Destroys; then the clock moves one step scaled by
+        /// Time.timeScale. While it is 0 the clock stands and only Update and Destroys run.
         /// </summary>
         public static void Step()
         {
@@ -102,13 +103,20 @@ namespace UnityEngine
                     }
                 }
             }
-            Send(Live(), "FixedUpdate");
-            Physics.Triggers(s_Touching);
+            bool running = Time.timeScale > 0;
+            if (running)
+            {
+                Send(Live(), "FixedUpdate");
+                Physics.Triggers(s_Touching);
+            }
             Send(Live(), "Update");
-            RunInvokes();
+            if (running)
+            {
+                RunInvokes();
+            }
             RunDestroys();
             Input.EndStep();
-            s_Steps++;
+            Time.s_Time += StepSeconds * (double)Time.timeScale;
         }
 
         private static List<MonoBehaviour> Live()
@@ -118,7 +126,7 @@ namespace UnityEngine
             {
                 if (go.activeInHierarchy)
                 {
-                    foreach (MonoBehaviour b in go.Behaviours(false))
+                    foreach (MonoBehaviour b in go.Behaviours<MonoBehaviour>(false))
                     {
                         if (b.enabled && !b.m_Destroyed)
                         {
@@ -322,10 +330,11 @@ namespace UnityEngine
 
     public static class Time
     {
-        internal static double s_Time { get { return Engine.s_Steps * (double)Engine.StepSeconds; } }
+        internal static double s_Time;
+        public static float timeScale = 1;
 
         public static float time { get { return (float)s_Time; } }
-        public static float deltaTime { get { return Engine.StepSeconds; } }
+        public static float deltaTime { get { return Engine.StepSeconds * timeScale; } }
         public static float fixedDeltaTime { get { return Engine.StepSeconds; } }
     }
 
@@ -423,7 +432,6 @@ namespace UnityEngine
         }
 
         public static void SetInt(string _key, int _value) { s_Ints[_key] = _value; }
-        public static bool HasKey(string _key) { return s_Ints.ContainsKey(_key); }
         public static void DeleteAll() { s_Ints.Clear(); }
     }
 

@@ -20,11 +20,6 @@ namespace UnityEngine
         {
             return new Vector3(_v.x, _v.y, 0);
         }
-
-        public override string ToString()
-        {
-            return "(" + x.ToString("F1") + ", " + y.ToString("F1") + ")";
-        }
     }
 
     public struct Vector3
@@ -61,7 +56,6 @@ namespace UnityEngine
         public static Vector3 operator -(Vector3 _a, Vector3 _b) { return new Vector3(_a.x - _b.x, _a.y - _b.y, _a.z - _b.z); }
         public static Vector3 operator -(Vector3 _a) { return new Vector3(-_a.x, -_a.y, -_a.z); }
         public static Vector3 operator *(Vector3 _a, float _d) { return new Vector3(_a.x * _d, _a.y * _d, _a.z * _d); }
-        public static Vector3 operator *(float _d, Vector3 _a) { return _a * _d; }
         public static Vector3 operator /(Vector3 _a, float _d) { return new Vector3(_a.x / _d, _a.y / _d, _a.z / _d); }
 
         public static float Dot(Vector3 _a, Vector3 _b) { return _a.x * _b.x + _a.y * _b.y + _a.z * _b.z; }
@@ -208,7 +202,8 @@ namespace UnityEngine
             Vector3 r = Vector3.Cross(_up, f).normalized;
             if (r.magnitude == 0)
             {
-                r = Vector3.Cross(Vector3.forward, f).normalized;
+                // Along the up vector: the shortest turn from +Z.
+                return AngleAxis(Vector3.Angle(Vector3.forward, f), Vector3.Cross(Vector3.forward, f));
             }
             Vector3 u = Vector3.Cross(f, r);
             float trace = r.x + u.y + f.z;
@@ -281,11 +276,6 @@ namespace UnityEngine
         public static Color white { get { return new Color(1, 1, 1); } }
         public static Color green { get { return new Color(0, 1, 0); } }
         public static Color blue { get { return new Color(0, 0, 1); } }
-
-        public override string ToString()
-        {
-            return "RGBA(" + r.ToString("F2") + ", " + g.ToString("F2") + ", " + b.ToString("F2") + ", " + a.ToString("F2") + ")";
-        }
     }
 
     public struct Rect
@@ -311,10 +301,7 @@ namespace UnityEngine
         public static float Abs(float _f) { return Math.Abs(_f); }
         public static float Sqrt(float _f) { return (float)Math.Sqrt(_f); }
         public static float Atan(float _f) { return (float)Math.Atan(_f); }
-        public static float Min(float _a, float _b) { return Math.Min(_a, _b); }
-        public static float Max(float _a, float _b) { return Math.Max(_a, _b); }
         public static float Clamp(float _v, float _min, float _max) { return _v < _min ? _min : _v > _max ? _max : _v; }
-        public static int Clamp(int _v, int _min, int _max) { return _v < _min ? _min : _v > _max ? _max : _v; }
         public static float Clamp01(float _v) { return Clamp(_v, 0, 1); }
         public static float Lerp(float _a, float _b, float _t) { return _a + (_b - _a) * Clamp01(_t); }
     }

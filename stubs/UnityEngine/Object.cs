@@ -67,11 +67,6 @@ namespace UnityEngine
             return base.GetHashCode();
         }
 
-        public override string ToString()
-        {
-            return name;
-        }
-
         /// <summary>
         /// Destroys a game object with its children, or one component, at the end of the step
         /// (after _delay seconds when given).
@@ -82,6 +77,25 @@ namespace UnityEngine
             {
                 Engine.DestroyLater(_obj, _delay);
             }
+        }
+
+        /// <summary>
+        /// The live T components of the active objects in the scene.
+        /// </summary>
+        public static T[] FindObjectsOfType<T>() where T : Component
+        {
+            var list = new List<T>();
+            foreach (GameObject go in Engine.Objects())
+            {
+                foreach (Component c in go.m_Components)
+                {
+                    if (go.activeInHierarchy && c is T && !c.m_Destroyed)
+                    {
+                        list.Add((T)c);
+                    }
+                }
+            }
+            return list.ToArray();
         }
 
         public static Object Instantiate(Object _original)
@@ -150,9 +164,9 @@ namespace UnityEngine
             {
                 return;
             }
-            List<MonoBehaviour> behaviours = Behaviours(true);
+            List<Behaviour> behaviours = Behaviours<Behaviour>(true);
             var before = new List<bool>();
-            foreach (MonoBehaviour b in behaviours)
+            foreach (Behaviour b in behaviours)
             {
                 before.Add(b.isActiveAndEnabled);
             }
@@ -163,21 +177,21 @@ namespace UnityEngine
             }
         }
 
-        internal List<MonoBehaviour> Behaviours(bool _children)
+        internal List<T> Behaviours<T>(bool _children) where T : Behaviour
         {
-            var list = new List<MonoBehaviour>();
+            var list = new List<T>();
             foreach (Component c in m_Components)
             {
-                if (c is MonoBehaviour)
+                if (c is T)
                 {
-                    list.Add((MonoBehaviour)c);
+                    list.Add((T)c);
                 }
             }
             if (_children)
             {
                 foreach (Transform child in transform.m_Children)
                 {
-                    list.AddRange(child.gameObject.Behaviours(true));
+                    list.AddRange(child.gameObject.Behaviours<T>(true));
                 }
             }
             return list;
@@ -279,15 +293,10 @@ namespace UnityEngine
 
         public void SendMessage(string _method, object _value = null, SendMessageOptions _options = SendMessageOptions.RequireReceiver)
         {
-            foreach (MonoBehaviour b in Behaviours(false))
+            foreach (MonoBehaviour b in Behaviours<MonoBehaviour>(false))
             {
                 b.Call(_method, _value);
             }
-        }
-
-        public void BroadcastMessage(string _method, SendMessageOptions _options)
-        {
-            BroadcastMessage(_method, null, _options);
         }
 
         /// <summary>
@@ -349,22 +358,11 @@ namespace UnityEngine
 
         public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
         public T GetComponent<T>() where T : class { return m_GameObject.GetComponent<T>(); }
-        public Component GetComponent(string _type) { return m_GameObject.GetComponent(_type); }
         public T GetComponentInChildren<T>() where T : class { return m_GameObject.GetComponentInChildren<T>(); }
-
-        public void SendMessage(string _method, object _value = null, SendMessageOptions _options = SendMessageOptions.RequireReceiver)
-        {
-            m_GameObject.SendMessage(_method, _value, _options);
-        }
 
         public void BroadcastMessage(string _method, SendMessageOptions _options)
         {
             m_GameObject.BroadcastMessage(_method, null, _options);
-        }
-
-        public void BroadcastMessage(string _method, object _value = null, SendMessageOptions _options = SendMessageOptions.RequireReceiver)
-        {
-            m_GameObject.BroadcastMessage(_method, _value, _options);
         }
     }
 
@@ -383,14 +381,18 @@ namespace UnityEngine
                 }
                 bool before = isActiveAndEnabled;
                 m_Enabled = value;
-                if (this is MonoBehaviour)
-                {
-                    ((MonoBehaviour)this).Activate(before);
-                }
+                Activate(before);
             }
         }
 
         public bool isActiveAndEnabled { get { return m_Enabled && !m_Destroyed && m_GameObject.activeInHierarchy; } }
+
+        /// <summary>
+        /// After a change of isActiveAndEnabled from _before.
+        /// </summary>
+        internal virtual void Activate(bool _before)
+        {
+        }
     }
 
     public class MonoBehaviour : Behaviour
@@ -402,7 +404,7 @@ namespace UnityEngine
         /// <summary>
         /// After an activity change: Awake on the first activation, then OnEnable or OnDisable.
         /// </summary>
-        internal void Activate(bool _before)
+        internal override void Activate(bool _before)
         {
             if (m_GameObject.m_IsAsset)
             {
@@ -602,7 +604,5 @@ namespace UnityEngine
             }
             return t;
         }
-
-        public Transform Find(string _path) { return FindChild(_path); }
     }
 }

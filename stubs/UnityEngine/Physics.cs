@@ -23,13 +23,23 @@ namespace UnityEngine
         public Vector3 point;
         public float distance;
         public Collider collider;
-        public Transform transform { get { return collider ? collider.transform : null; } }
+
+        /// <summary>
+        /// The transform of the collider's Rigidbody when it has one, else of the collider.
+        /// </summary>
+        public Transform transform
+        {
+            get
+            {
+                Rigidbody body = collider ? Physics.Body(collider) : null;
+                return body ? body.transform : collider ? collider.transform : null;
+            }
+        }
     }
 
     public class Rigidbody : Component
     {
         public bool useGravity = true;
-        public bool isKinematic;
     }
 
     public abstract class Collider : Component
@@ -253,7 +263,7 @@ namespace UnityEngine
             return _hit.collider != null;
         }
 
-        private static Rigidbody Body(Collider _c)
+        internal static Rigidbody Body(Collider _c)
         {
             for (Transform t = _c.transform; t != null; t = t.parent)
             {
@@ -342,7 +352,7 @@ namespace UnityEngine
             }
             foreach (GameObject go in receivers)
             {
-                foreach (MonoBehaviour b in go.Behaviours(false))
+                foreach (MonoBehaviour b in go.Behaviours<MonoBehaviour>(false))
                 {
                     if (b.isActiveAndEnabled)
                     {
