@@ -1039,6 +1039,10 @@ public class EnemyAi : MonoBehaviour
                     {
                         mTextureObj.transform.position = mTexutePos;
                     }
+                    if (mBossBlood)
+                    {
+                        mBossBlood.SetActive(false);
+                    }
                     bAbleAttackByMissile = false;
                     mText.text = ((int)mDistancePlayer).ToString();
                     if (mTextureObj.guiTexture.texture != mFar)
@@ -1790,7 +1794,7 @@ public class EnemyAi : MonoBehaviour
                         worldpos.y = mb;
                         tempangle = 0f;
                     }
-                    else if (temppos.x < 0f)
+                    else
                     {
                         worldpos.y = -mb;
                         tempangle = 180f;

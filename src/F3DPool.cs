@@ -333,8 +333,7 @@ public class F3DPool : MonoBehaviour {
 			return null;
 		
 		AudioSource clone = ((Transform)Instantiate(audioSourcePrefab, Vector3.zero, Quaternion.identity)).GetComponent<AudioSource>();
-		// Each spawn plays its own copy of the clip.
-		clone.clip = Instantiate(clip) as AudioClip;
+		clone.clip = clip;
 		clone.transform.parent = parent;
 		clone.transform.position = pos;
 

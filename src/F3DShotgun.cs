@@ -78,9 +78,9 @@ public class F3DShotgun : MonoBehaviour {
 		}
 		else if(mLenght < mMaxLenght)
 		{
-			// Grows by time since Start. After 2 s the length is 70, and it stops growing once it
-			// reaches 350. After a miss it jumps straight to this value.
-			mLenght = (Time.time - mStartTime)/10*mMaxLenght;
+			// Grows by time since Start. After 2 s the length is 70, and it stops growing at 350.
+			// After a miss it jumps straight to this value.
+			mLenght = Mathf.Min((Time.time - mStartTime)/10*mMaxLenght, mMaxLenght);
 
 		}
 	}

@@ -307,11 +307,11 @@ public class Move : MonoBehaviour
     {
         if (Input.touchCount == 1)
         {
-            m_speedindex = 0;
+            m_speedindex = 1;
         }
         else
         {
-            m_speedindex = 1;
+            m_speedindex = 0;
         }
     }
     /// <summary>

@@ -403,7 +403,7 @@ public class UIPlayWindow : MonoBehaviour {
 	public void PlayJingBao()
 	{
 		if (!m_firstjb) {
-						AudioManager.Instance.PlayEffects (new GameObject (), "jb");
+						AudioManager.Instance.PlayEffects (gameObject, "jb");
 						m_firstjb = true;
 				}
 	}
@@ -514,7 +514,7 @@ public class UIPlayWindow : MonoBehaviour {
         Invoke("RandomRedScreen",0.31f);
 
         GameObject brokenObj = AssetManager.Instantiate(m_broken);
-        AudioManager.Instance.PlayEffects(m_broken, "bighole");
+        AudioManager.Instance.PlayEffects(brokenObj, "bighole");
 
         brokenObj.SetActive(true);
         brokenObj.transform.parent = transform;

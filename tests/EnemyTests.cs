@@ -208,6 +208,10 @@ public class EnemyTests
         Hit(boss, 400);
         Engine.Step();
         Assert.Equal("hp_r", bar.texture.name);
+        Place(boss, new Vector3(0, 50, 1500), -Vector3.forward);
+        Engine.Step();
+        Assert.True(marker.gameObject.activeSelf);
+        Assert.False(bar.gameObject.activeSelf);
         Place(boss, new Vector3(0, 50, -500), -Vector3.forward);
         Engine.Step();
         Assert.False(marker.gameObject.activeSelf || tag.activeSelf || bar.gameObject.activeSelf || boss.bAbleAttackByMissile);

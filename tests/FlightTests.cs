@@ -68,8 +68,16 @@ public class FlightTests
         Battle.Start();
         Move move = Continue();
         UIPlayWindow window = BattleScene.mWindow;
+        float heading = move.transform.eulerAngles.y;
+        Input.SetTouches(new Vector2(900, 100));
         move.OnBtAddSpeed();
+        Engine.Step();
+        Input.SetTouches(new Vector2(900, 100), new Vector2(300, 300));
+        Engine.Step();
+        Input.SetTouches(new Vector2(900, 100), new Vector2(500, 300));
         Engine.Run(1);
+        Assert.InRange((move.transform.eulerAngles.y - heading + 360) % 360, 10, 40);
+        Input.SetTouches();
         Assert.InRange(int.Parse(move.m_lbspeed.text), 215, 221);
         Assert.Equal(1 / 3f, move.m_sliderhot.value, 1);
         Assert.True(move.m_SpeedTrail.activeSelf && window.mFlyEffect.activeSelf);

@@ -169,7 +169,7 @@ public class HudTests
     public void U6_HitsLowerTheBarAndShowHolesFlashesShakeAndGlassUntilDeathStopsFire()
     {
         UIPlayWindow window = Battle.Start();
-        Assert.Null(GameObject.Find("New Game Object"));
+        Assert.Null(window.GetComponent<AudioSource>());
         Hit(300);
         PlayerHealth("hp_g", 0.7f);
         Hit(10);
@@ -178,14 +178,14 @@ public class HudTests
         Assert.NotNull(Hud("redscreen(Clone)"));
         Engine.Run(0.1f);
         Assert.NotEqual(Vector3.zero, BattleScene.mMove.m_camera.transform.localEulerAngles);
-        GameObject alarm = GameObject.Find("New Game Object");
-        Assert.Equal("jb", alarm.GetComponent<AudioSource>().clip.name);
-        alarm.name = "alarm";
+        AudioSource alarm = window.GetComponent<AudioSource>();
+        Assert.Equal("jb", alarm.clip.name);
+        alarm.clip = null;
         window.m_hit.CollisionPlane();
         Engine.Step();
         PlayerHealth("hp_y", 0.59f);
         Assert.NotNull(Hud("m_broken(Clone)"));
-        Assert.Null(GameObject.Find("New Game Object"));
+        Assert.Null(alarm.clip);
         Hit(190);
         PlayerHealth("hp_y", 0.4f);
         Hit(10);

@@ -113,7 +113,7 @@ public class WeaponTests
     }
 
     [Fact]
-    public void W3_SpawnAudioPlaysACopyOfTheClipWhereAskedAndNothingWithSoundOff()
+    public void W3_SpawnAudioPlaysTheClipWhereAskedAndNothingWithSoundOff()
     {
         Battle.Start();
         AudioClip clip = F3DAudioController.instance.shotGunHit;
@@ -121,8 +121,7 @@ public class WeaponTests
         AudioSource source = F3DPool.instance.SpawnAudio(clip, new Vector3(5, 6, 7), parent);
         Assert.Equal(parent, source.transform.parent);
         Assert.True(Vector3.Distance(new Vector3(5, 6, 7), source.transform.position) < 0.001f);
-        Assert.NotSame(clip, source.clip);
-        Assert.Equal(clip.name, source.clip.name);
+        Assert.Same(clip, source.clip);
         Assert.True(source.isPlaying);
         PlayerPrefs.SetInt("Sound", 0);
         Assert.Null(F3DPool.instance.SpawnAudio(clip, Vector3.zero, null));
@@ -155,6 +154,17 @@ public class WeaponTests
         }
         Assert.Equal(55f, Health(enemy));
         Assert.InRange(shortest, 45, 55);
+        while (Time.time < start + 11)
+        {
+            enemy.transform.position = mount.position + mount.up * 500;
+            Engine.Step();
+        }
+        enemy.transform.position = mount.position + mount.forward * 60;
+        Engine.Step();
+        enemy.transform.position = mount.position + mount.up * 500;
+        Engine.Step();
+        Assert.Equal(40f, Health(enemy));
+        Assert.InRange((float)length.GetValue(shotgun), 349, 350);
         GameObject body = enemy.transform.FindChild("Enemy21/Body").gameObject;
         shotgun.GetComponent<ParticleSystem>().collisions.Add(new ParticleSystem.CollisionEvent { intersection = new Vector3(1, 2, 3), colliderComponent = body.GetComponent<Collider>() });
         shotgun.gameObject.SendMessage("OnParticleCollision", body);
