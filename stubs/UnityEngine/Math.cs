@@ -299,9 +299,9 @@ namespace UnityEngine
         public const float PI = (float)Math.PI;
 
         public static float Abs(float _f) { return Math.Abs(_f); }
-        public static float Min(float _a, float _b) { return _a < _b ? _a : _b; }
         public static float Sqrt(float _f) { return (float)Math.Sqrt(_f); }
         public static float Atan(float _f) { return (float)Math.Atan(_f); }
+        public static float Min(float _a, float _b) { return Math.Min(_a, _b); }
         public static float Clamp(float _v, float _min, float _max) { return _v < _min ? _min : _v > _max ? _max : _v; }
         public static float Clamp01(float _v) { return Clamp(_v, 0, 1); }
         public static float Lerp(float _a, float _b, float _t) { return _a + (_b - _a) * Clamp01(_t); }
