@@ -859,7 +859,6 @@ public class EnemyAi : MonoBehaviour
         // mPlayerSpeed 2 the aim point is 40 units ahead of the player.
         Vector3 vectortarget = (m_player.transform.position + m_player.transform.forward*mDistancePlayer/50f *mPlayerSpeed - transform.position).normalized;
         float fangle = Vector3.Angle(transform.forward, vectortarget);
-        Vector3 viewportpoint2 = Camera.main.WorldToViewportPoint(transform.position);
         Quaternion q = Quaternion.LookRotation(vectortarget);
         if (fangle < 2f)
         {

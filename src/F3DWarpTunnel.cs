@@ -22,7 +22,7 @@ public class F3DWarpTunnel : MonoBehaviour {
 		newSpeed = Random.Range(-MaxRotationSpeed, MaxRotationSpeed);
 
 		// call this method again and again
-		F3DTime.time.AddTimer( (float) Random.Range(1,5) , 1, OnDirectionChange);
+		F3DTime.time.AddTimer( Random.Range(1,5) , 1, OnDirectionChange);
 	}
 
 	void Update () 

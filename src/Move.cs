@@ -435,7 +435,7 @@ public class Move : MonoBehaviour
     }
     private void ChangeBulletProcess()
     {
-        m_sliderbullet.value = (float)m_bulletnow / (float)m_maxbullet;
+        m_sliderbullet.value = (float)m_bulletnow / m_maxbullet;
         float colorGB = Mathf.Abs(m_sliderbullet.value - 1);
         m_pao1color.color = new Color(1, colorGB, colorGB);
     }
@@ -465,9 +465,7 @@ public class Move : MonoBehaviour
                     {
                         m_speed += 0.4f;
                     }
-                   float temp = Mathf.Lerp(m_camera.camera.fieldOfView, 100, 0.1f);
-
-                        m_camera.camera.fieldOfView = temp;
+                   m_camera.camera.fieldOfView = Mathf.Lerp(m_camera.camera.fieldOfView, 100, 0.1f);
 
                     CameraRock();
                 }
@@ -812,9 +810,6 @@ public class Move : MonoBehaviour
         
         m_camera.transform.position = Vector3.Lerp(m_camera.transform.position, m_p3.transform.position, 0.02f);
         m_camera.transform.rotation = Quaternion.Lerp(m_camera.transform.rotation, m_p3.transform.rotation, 0.02f);
-        Quaternion _q;
-        _q = new Quaternion();
-        _q.eulerAngles = Vector3.zero;
         m_player.transform.position = Vector3.Lerp(m_player.transform.position, m_p1.transform.position, 0.02f);
     }
     private void InitCamerap3()

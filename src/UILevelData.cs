@@ -11,6 +11,6 @@ public class UILevelData
     public static float GetLevelAddition(int _level)
     {
         List<DB_Level> rows = UIShopData.Manager.Query<DB_Level>("SELECT * FROM DB_Level WHERE LevelId = ?", _level);
-        return rows.Count > 0 ? (float)rows[0].LevelIndex : 1f;
+        return rows.Count > 0 ? rows[0].LevelIndex : 1f;
     }
 }

@@ -288,7 +288,7 @@ public class UIPlayWindow : MonoBehaviour {
 
         // The cast to float is needed; integer division would leave the gauge at 0 until it is
         // full.
-        mBallisticSilder.value = (float)mCurrentBallisticNum / (float)mShipData.MaxBullet;
+        mBallisticSilder.value = (float)mCurrentBallisticNum / mShipData.MaxBullet;
         if (bBallisticStop)
         {
             mBallisticSilder.foregroundWidget.color = Color.red;
@@ -472,9 +472,6 @@ public class UIPlayWindow : MonoBehaviour {
 		redScreenObj.SetActive(true);
 		UISprite redScreen = redScreenObj.GetComponent<UISprite> ();
 		
-		float width = Screen.width;
-		float height = Screen.height;
-		
 		redScreen.transform.parent = transform;
 		redScreen.transform.localPosition = new Vector3(0,0,0);
 		redScreen.transform.localScale = new Vector3(1,1,1);
@@ -562,7 +559,7 @@ public class UIPlayWindow : MonoBehaviour {
         // The index is static, so the no-repeat rule carries across battles.
         mIndexSence = rid;
         GameObject obj = m_SceneList[mIndexSence];
-        GameObject objClone = AssetManager.Instantiate(obj);
+        AssetManager.Instantiate(obj);
     }
 
     void RandomMusic()
@@ -671,7 +668,7 @@ public class UIPlayWindow : MonoBehaviour {
 
         // One missile fills 1/mTotalMissile of the gauge; with zero missiles this is infinity, but
         // CheckMissileFire returns early then.
-        mMissileRateAdd = (float)1 / (float)mWeaponsManager.mTotalMissile;
+        mMissileRateAdd = 1f / mWeaponsManager.mTotalMissile;
 
         _logic.InitMyPlane(data);
     }
