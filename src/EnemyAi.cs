@@ -273,9 +273,9 @@ public class EnemyAi : MonoBehaviour
         mCheckForwardAttack.mEnemyAi = this;
         CapsuleCollider mCapsuleCollider = mCheckAttackObj.AddComponent<CapsuleCollider>();
         mCapsuleCollider.isTrigger = true;
-        mCapsuleCollider.center = new Vector3(0, 0, 400f);
+        mCapsuleCollider.center = new Vector3(0, 0, mShootDistance / 2f);
         mCapsuleCollider.radius = 17f;
-        mCapsuleCollider.height = 800f;
+        mCapsuleCollider.height = mShootDistance;
         // Direction 2 lays the capsule along local Z, and the centre at half the height makes it
         // reach from the plane to 800 units ahead instead of sticking out behind it.
         mCapsuleCollider.direction = 2;
