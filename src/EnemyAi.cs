@@ -267,18 +267,18 @@ public class EnemyAi : MonoBehaviour
         mCheckAttackObj.transform.localPosition = Vector3.zero;
         // A kinematic-free Rigidbody without gravity is added so the trigger volume receives
         // trigger callbacks while it is moved by hand each step.
-        Rigidbody mRigidBody = mCheckAttackObj.AddComponent<Rigidbody>();
-        mRigidBody.useGravity = false;
-        CheckForwardAttack mCheckForwardAttack = mCheckAttackObj.AddComponent<CheckForwardAttack>();
-        mCheckForwardAttack.mEnemyAi = this;
-        CapsuleCollider mCapsuleCollider = mCheckAttackObj.AddComponent<CapsuleCollider>();
-        mCapsuleCollider.isTrigger = true;
-        mCapsuleCollider.center = new Vector3(0, 0, mShootDistance / 2f);
-        mCapsuleCollider.radius = 17f;
-        mCapsuleCollider.height = mShootDistance;
+        Rigidbody rigidBody = mCheckAttackObj.AddComponent<Rigidbody>();
+        rigidBody.useGravity = false;
+        CheckForwardAttack checkForwardAttack = mCheckAttackObj.AddComponent<CheckForwardAttack>();
+        checkForwardAttack.mEnemyAi = this;
+        CapsuleCollider capsuleCollider = mCheckAttackObj.AddComponent<CapsuleCollider>();
+        capsuleCollider.isTrigger = true;
+        capsuleCollider.center = new Vector3(0, 0, mShootDistance / 2f);
+        capsuleCollider.radius = 17f;
+        capsuleCollider.height = mShootDistance;
         // Direction 2 lays the capsule along local Z, and the centre at half the height makes it
         // reach from the plane to 800 units ahead instead of sticking out behind it.
-        mCapsuleCollider.direction = 2;
+        capsuleCollider.direction = 2;
     }
 
     /// <summary>
@@ -290,18 +290,18 @@ public class EnemyAi : MonoBehaviour
     {
         CheckForwardObj = new GameObject();
         CheckForwardObj.name = "checkforward";
-        Rigidbody mRigidBody = CheckForwardObj.AddComponent<Rigidbody>();
-        mRigidBody.useGravity = false;
-        CheckForward mCheckForward = CheckForwardObj.AddComponent<CheckForward>();
-        mCheckForward._enemy_ai = this;
-        CapsuleCollider mCapsuleCollider = CheckForwardObj.AddComponent<CapsuleCollider>();
-        mCapsuleCollider.isTrigger = true;
+        Rigidbody rigidBody = CheckForwardObj.AddComponent<Rigidbody>();
+        rigidBody.useGravity = false;
+        CheckForward checkForward = CheckForwardObj.AddComponent<CheckForward>();
+        checkForward._enemy_ai = this;
+        CapsuleCollider capsuleCollider = CheckForwardObj.AddComponent<CapsuleCollider>();
+        capsuleCollider.isTrigger = true;
         // With height 400 and centre at z = 200, the capsule covers the first 400 units in front
         // of the nose and nothing behind it.
-        mCapsuleCollider.center = new Vector3(0, 0, 200f);
-        mCapsuleCollider.radius = 32f;
-        mCapsuleCollider.height = 400f;
-        mCapsuleCollider.direction = 2;
+        capsuleCollider.center = new Vector3(0, 0, 200f);
+        capsuleCollider.radius = 32f;
+        capsuleCollider.height = 400f;
+        capsuleCollider.direction = 2;
         CheckForwardObj.transform.parent = mOtherThings.transform;
         CheckForwardObj.transform.position = transform.position;
     }
@@ -1142,7 +1142,7 @@ public class EnemyAi : MonoBehaviour
     /// After a burst the plane enters FreezeDirection rather than idle flight, and the cooldown
     /// restarts from now.
     /// </summary>
-    private void ChangeStateIdleFly()
+    private void ChangeStateFreezeDirection()
     {
         mCurrentPlaneState = PlaneState.FreezeDirection;
         mFreezeDirectionCurrentTime = 0f;
@@ -1192,11 +1192,11 @@ public class EnemyAi : MonoBehaviour
                 transform.rotation = Quaternion.Lerp(transform.rotation, q,                                                                     m_rotationspeed / fangle);
             }
         }
-        // The burst always ends by time; ChangeStateIdleFly then stops the weapons.
+        // The burst always ends by time; ChangeStateFreezeDirection then stops the weapons.
         mCurrentFireTime += Time.fixedDeltaTime;
         if (Time.time - mStartAttackTime >= mAttactDuration)
         {
-            ChangeStateIdleFly();
+            ChangeStateFreezeDirection();
         }
     }
 

@@ -46,7 +46,7 @@ public class UIPlayWindow : MonoBehaviour {
 
     private float mReload = 1;
 
-	private bool bLaserStop = true;
+	private bool bMissileStop = true;
 
     private int m_TorpedonumNow;
 
@@ -86,11 +86,11 @@ public class UIPlayWindow : MonoBehaviour {
     private int mCurrentBallisticNum;
     private bool mBallistFiring;
 
-    private bool mLaserFiring;
-    private float mLaserTime;
-    private float mLaserLastTime;
-    private float mLaserCoolTime;
-    private int mCurrentLaserNum;
+    private bool mMissileFiring;
+    private float mMissileTime;
+    private float mMissileLastTime;
+    private float mMissileCoolTime;
+    private int mCurrentMissileNum;
 
     private float mRate;
     private float mCoolRate;
@@ -182,8 +182,8 @@ public class UIPlayWindow : MonoBehaviour {
         mBallistFiring = false;
         mCurrentBallisticNum = 0;
 
-        mLaserFiring = false;
-        mCurrentLaserNum = 0;
+        mMissileFiring = false;
+        mCurrentMissileNum = 0;
 
         mBallisticSilder.value = 0;
         mBallisticSilder.ForceUpdate();
@@ -331,31 +331,31 @@ public class UIPlayWindow : MonoBehaviour {
             moldmissileNum++;
         }
 
-        if (mLaserFiring)
+        if (mMissileFiring)
         {
             if (mWeaponsManager.mCurrentMissile >= mWeaponsManager.mTotalMissile)
             {
-                bLaserStop = true;
+                bMissileStop = true;
                 mWeaponsManager.Stop();
                 mLaserEffect.SetActive(false);
-                mLaserFiring = false;
+                mMissileFiring = false;
                 mLaserSilder.value = 1;
             }
 
-            mLaserCoolTime = Time.time;
+            mMissileCoolTime = Time.time;
         }
         else
         {
             // Cooling drains the gauge a little each frame, faster the longer since the last
             // decrement; the drop is scaled by mMissileRateAdd so one full cycle of mCoolRate*20
             // seconds roughly removes one missile's step.
-            mLaserSilder.value -= (Time.time - mLaserCoolTime) / (mCoolRate*20) * mMissileRateAdd * Time.fixedDeltaTime;
+            mLaserSilder.value -= (Time.time - mMissileCoolTime) / (mCoolRate*20) * mMissileRateAdd * Time.fixedDeltaTime;
 
             // Every mCoolRate*20 seconds one missile is returned; mCurrentMissile and
             // moldmissileNum must move together or the rise check above would refill the gauge.
-            if (Time.time - mLaserCoolTime > mCoolRate*20)
+            if (Time.time - mMissileCoolTime > mCoolRate*20)
             {
-                mLaserCoolTime = Time.time;
+                mMissileCoolTime = Time.time;
                 mWeaponsManager.mCurrentMissile--;
                 moldmissileNum--;
                 if (mWeaponsManager.mCurrentMissile <= 0)
@@ -371,11 +371,11 @@ public class UIPlayWindow : MonoBehaviour {
         // an eighth.
         if (mWeaponsManager.mCurrentMissile < mWeaponsManager.mTotalMissile)
         {
-            bLaserStop = false;
+            bMissileStop = false;
             mMissileReloadObj.SetActive(false);
         }
 
-        if (bLaserStop)
+        if (bMissileStop)
         {
             mLaserSilder.foregroundWidget.color = Color.red;
             mMissileReloadObj.SetActive(true);
@@ -836,19 +836,19 @@ public class UIPlayWindow : MonoBehaviour {
 
     public void MissileFire()
     {
-        if (bLaserStop || bPlayerDeath)
+        if (bMissileStop || bPlayerDeath)
         {
         	return;
         }
         bOnPress = true;
-        mLaserFiring = true;
+        mMissileFiring = true;
         mWeaponsManager.MissileFire();
     }
 
     public void MissileFireOff()
     {
         bOnPress = false;
-        mLaserFiring = false;
+        mMissileFiring = false;
         mWeaponsManager.Stop();
     }
 
