@@ -15,14 +15,14 @@ public class EnemyAi : MonoBehaviour
     private GameObject mTextureObj;
     private GameObject mTextureObj_boss;
     private GameObject mOtherThings;
-    private GUITexture mTextrue;
-    private GUITexture mTextrue_boss;
+    private GUITexture mTexture;
+    private GUITexture mTexture_boss;
     private GUIText mText;
     private GameObject mSmoke1;
     private GameObject mSmoke2;
 
     private float m_health;
-    private float mTotalHeath;
+    private float mTotalHealth;
     public float m_speed;
     private float m_damage;
     public float m_reload;
@@ -51,8 +51,8 @@ public class EnemyAi : MonoBehaviour
     public PlaneState mCurrentPlaneState;
 
     private bool IsDeath;
-    private float mEspaceCurrentDirectionTime;
-    private bool bEspaceDircetionStart;
+    private float mEscapeCurrentDirectionTime;
+    private bool bEscapeDirectionStart;
     private bool bStartCollision;
     private CapsuleCollider mCapsuleCollider;
 
@@ -75,7 +75,7 @@ public class EnemyAi : MonoBehaviour
     private float mCurrentFireTime;
 
     private GameObject CheckForwardObj;
-    private bool bNeedAviod;
+    private bool bNeedAvoid;
     private float mNeedAvoidCurrentTime;
 
     private bool bFreezeDirection;
@@ -112,13 +112,13 @@ public class EnemyAi : MonoBehaviour
     private int currentOuter = 0;
     string planeName;
     private float UIRate;
-    private Vector3 mTexutePos = Vector3.zero;
+    private Vector3 mTexturePos = Vector3.zero;
 
     private int m_maxspeed_allgame = 500;
     private float m_rotationspeed = 3f;
 
     private bool IsBoss;
-    private FlightOnHit mPlayerHeath;
+    private FlightOnHit mPlayerHealth;
     private bool bplayerdeath;
     private bool bIsFriend;
     public WeaponsManager mWeaponManger;
@@ -142,7 +142,7 @@ public class EnemyAi : MonoBehaviour
     private float mShootDistance = 800;
     private float mTraceDistance = 1500f;
     
-    private float mEspaceDirectionInterval = 3f;
+    private float mEscapeDirectionInterval = 3f;
 
     private float ma_multiple = 0.9f;
     private float mb_multiple = 0.9f;
@@ -153,7 +153,7 @@ public class EnemyAi : MonoBehaviour
     private float WeaponsCoolingTotalTime = 5;
     private float mAttactDuration = 2;//开火持续时间
     private float mCheckForwardDistanceCoefficient = 60f;//肯定避障三围
-    private float mNeedAviodTotalTime = 5f; //需要规避障碍物的时间
+    private float mNeedAvoidTotalTime = 5f; //需要规避障碍物的时间
     
     private float mFreezeDirectionTotalTime = 8f;
     private float mSimpleUpFlyTotalTime = 1f;
@@ -182,7 +182,7 @@ public class EnemyAi : MonoBehaviour
         m_player = GameObject.Find("MoveParent/WW2");
         if (m_player)
         {
-            mPlayerHeath = m_player.GetComponent<FlightOnHit>();
+            mPlayerHealth = m_player.GetComponent<FlightOnHit>();
         }
         if (m_player != null)
         {
@@ -236,9 +236,9 @@ public class EnemyAi : MonoBehaviour
     /// </summary>
     private void UpdateBossBlood()
     {
-        // If mTotalHeath is zero this divides by zero, giving NaN or infinity and a bar of
+        // If mTotalHealth is zero this divides by zero, giving NaN or infinity and a bar of
         // matching width.
-        float m = m_health/mTotalHeath;
+        float m = m_health/mTotalHealth;
         // Colours only move toward red; nothing here sets the green texture back, so a healed
         // plane keeps its yellow or red bar.
         if (m < 0.6f && m >= 0.3f)
@@ -385,7 +385,7 @@ public class EnemyAi : MonoBehaviour
         // Health and damage scale with both the spawn multipliers and the level bonus; for example
         // armour 100, HealthAddition 1.5 and level bonus 2 give 300 health.
         m_health = _plane.Armor * HealthAddition * levelAddition;
-        mTotalHeath = m_health;
+        mTotalHealth = m_health;
         // Speed is divided by 100 because Move translates by m_speed once per physics step;
         // m_initspeed keeps the unscaled value.
         m_speed = _plane.Speed / 100f;
@@ -441,7 +441,7 @@ public class EnemyAi : MonoBehaviour
     /// </summary>
     private void FreezeDirectionFly()
     {
-        if (bNeedAviod)
+        if (bNeedAvoid)
         {
             AvoidFly();
         }
@@ -455,7 +455,7 @@ public class EnemyAi : MonoBehaviour
 
     /// <summary>
     /// Starts a timed avoidance manoeuvre in a random direction relative to the player's axes;
-    /// CheckAvoidTime clears it after mNeedAviodTotalTime.
+    /// CheckAvoidTime clears it after mNeedAvoidTotalTime.
     /// </summary>
     public void NeedAvoid()
     {
@@ -463,7 +463,7 @@ public class EnemyAi : MonoBehaviour
         {
             return;
         }
-        bNeedAviod = true;
+        bNeedAvoid = true;
         mNeedAvoidCurrentTime = 0f;
         // Values 1 to 4 map to player right, left, down and up, the same mapping used by every
         // other escape switch.
@@ -487,13 +487,13 @@ public class EnemyAi : MonoBehaviour
 
     private void CheckAvoidTime()
     {
-        if (bNeedAviod)
+        if (bNeedAvoid)
         {
             mNeedAvoidCurrentTime += Time.fixedDeltaTime;
-            if (mNeedAvoidCurrentTime >= mNeedAviodTotalTime)
+            if (mNeedAvoidCurrentTime >= mNeedAvoidTotalTime)
             {
                 mNeedAvoidCurrentTime = 0f;
-                bNeedAviod = false;
+                bNeedAvoid = false;
             }
         }
     }
@@ -697,15 +697,15 @@ public class EnemyAi : MonoBehaviour
     }
 
     /// <summary>
-    /// Refreshes the escape heading from the player's current axes every mEspaceDirectionInterval
+    /// Refreshes the escape heading from the player's current axes every mEscapeDirectionInterval
     /// seconds instead of every step.
     /// </summary>
-    private void UpdateEsacpeDirection()
+    private void UpdateEscapeDirection()
     {
-        mEspaceCurrentDirectionTime += Time.fixedDeltaTime;
-        if (mEspaceCurrentDirectionTime >= mEspaceDirectionInterval)
+        mEscapeCurrentDirectionTime += Time.fixedDeltaTime;
+        if (mEscapeCurrentDirectionTime >= mEscapeDirectionInterval)
         {
-            mEspaceCurrentDirectionTime = 0;
+            mEscapeCurrentDirectionTime = 0;
             switch (LockDirectionEscape)
             {
                 case 1:
@@ -724,12 +724,12 @@ public class EnemyAi : MonoBehaviour
         }
     }
 
-    private void UpdateEsacpeDirection(float _time)
+    private void UpdateEscapeDirection(float _time)
     {
-        mEspaceCurrentDirectionTime += Time.fixedDeltaTime;
-        if (mEspaceCurrentDirectionTime >= _time)
+        mEscapeCurrentDirectionTime += Time.fixedDeltaTime;
+        if (mEscapeCurrentDirectionTime >= _time)
         {
-            mEspaceCurrentDirectionTime = 0;
+            mEscapeCurrentDirectionTime = 0;
             switch (LockDirectionEscape)
             {
                 case 1:
@@ -771,7 +771,7 @@ public class EnemyAi : MonoBehaviour
                 float angle2 = Vector3.Angle(transform.forward, m_player.transform.forward);
                 if (angle < 20f || angle2 < 20f)
                 {
-                    if (!bEspaceDircetionStart)
+                    if (!bEscapeDirectionStart)
                     {
                         switch (LockDirectionEscape)
                         {
@@ -789,22 +789,22 @@ public class EnemyAi : MonoBehaviour
                                 break;
                         }
                     }
-                    bEspaceDircetionStart = true;
+                    bEscapeDirectionStart = true;
                 }
             }
             else
             {
-                bEspaceDircetionStart = false;
+                bEscapeDirectionStart = false;
             }
         }
         else
         {
-            bEspaceDircetionStart = false;
+            bEscapeDirectionStart = false;
         }
 
         // The escape heading is refreshed from the player's axes every step while this lasts, so
         // it follows the player's turns.
-        if (bEspaceDircetionStart)
+        if (bEscapeDirectionStart)
         {
             switch (LockDirectionEscape)
             {
@@ -845,7 +845,7 @@ public class EnemyAi : MonoBehaviour
             mCurrentPlaneState = PlaneState.IdleFly;
             return;
         }
-        if (bNeedAviod)
+        if (bNeedAvoid)
         {
             AvoidFly();
             return;
@@ -978,13 +978,13 @@ public class EnemyAi : MonoBehaviour
         // A zero scale lets the GUITexture draw at its pixel inset size alone, independent of the
         // object's scale.
         mTextureObj.transform.localScale = new Vector3(0, 0, 1f);
-        mTextrue = mTextureObj.AddComponent<GUITexture>();
-        mTextrue.pixelInset = new Rect(-16 * UIRate, -16 * UIRate, 32 * UIRate, 32 * UIRate);
+        mTexture = mTextureObj.AddComponent<GUITexture>();
+        mTexture.pixelInset = new Rect(-16 * UIRate, -16 * UIRate, 32 * UIRate, 32 * UIRate);
         mText = mTextureObj.AddComponent<GUIText>();
         mText.pixelOffset = new Vector2(12f, 0f);
         mFar = AssetManager.InstantiateObject("pics/sign_red1") as Texture;
         mNear = AssetManager.InstantiateObject("Textures/sign_red") as Texture;
-        mTextrue.texture = mNear;
+        mTexture.texture = mNear;
         mTextureObj.SetActive(false);
         // Ids above 26 mark boss planes; id is only set by InitMyPlane.
         if (id > 26)
@@ -993,9 +993,9 @@ public class EnemyAi : MonoBehaviour
             mTextureObj_boss = new GameObject();
             mTextureObj_boss.transform.parent = mOtherThings.transform;
             mTextureObj_boss.transform.localScale = new Vector3(0, 0, 1f);
-            mTextrue_boss = mTextureObj_boss.AddComponent<GUITexture>();
-            mTextrue_boss.pixelInset = new Rect(-27.75f * UIRate, -9.75f * UIRate, 49.5f * UIRate, 19.5f * UIRate);
-            mTextrue_boss.texture = AssetManager.InstantiateObject("Textures/boss") as Texture;
+            mTexture_boss = mTextureObj_boss.AddComponent<GUITexture>();
+            mTexture_boss.pixelInset = new Rect(-27.75f * UIRate, -9.75f * UIRate, 49.5f * UIRate, 19.5f * UIRate);
+            mTexture_boss.texture = AssetManager.InstantiateObject("Textures/boss") as Texture;
             mTextureObj_boss.SetActive(false);
         }
         InitBossBlood();
@@ -1007,7 +1007,7 @@ public class EnemyAi : MonoBehaviour
     /// </summary>
     private void UpdateTexturePos()
     {
-        mTexutePos = Camera.main.WorldToViewportPoint(transform.position);
+        mTexturePos = Camera.main.WorldToViewportPoint(transform.position);
         if (m_player != null)
         {
             mDistancePlayer = Vector3.Distance(transform.position, m_player.transform.position);
@@ -1022,21 +1022,21 @@ public class EnemyAi : MonoBehaviour
             {
                 // Positive viewport z means the plane is in front of the camera; behind it, all
                 // markers are hidden and missiles cannot lock.
-                if (mTexutePos.z > 0)
+                if (mTexturePos.z > 0)
                 {
                     mTextureObj.SetActive(true);
                     if (IsBoss)
                     {
-                        mTextureObj.transform.position = mTexutePos + new Vector3(0, 0.08f, 0);
+                        mTextureObj.transform.position = mTexturePos + new Vector3(0, 0.08f, 0);
                         if (mTextureObj_boss)
                         {
                             mTextureObj_boss.SetActive(true);
-                            mTextureObj_boss.transform.position = mTexutePos + new Vector3(0.005f, 0.13f, 0);
+                            mTextureObj_boss.transform.position = mTexturePos + new Vector3(0.005f, 0.13f, 0);
                         }
                     }
                     else
                     {
-                        mTextureObj.transform.position = mTexutePos;
+                        mTextureObj.transform.position = mTexturePos;
                     }
                     if (mBossBlood)
                     {
@@ -1065,20 +1065,20 @@ public class EnemyAi : MonoBehaviour
             }
             else
             {
-                if (mTexutePos.z > 0)
+                if (mTexturePos.z > 0)
                 {
                     bAbleAttackByMissile = true;
                     mTextureObj.SetActive(true);
-                    mTextureObj.transform.position = mTexutePos;
+                    mTextureObj.transform.position = mTexturePos;
                     if (mTextureObj_boss)
                     {
                         mTextureObj_boss.SetActive(true);
-                        mTextureObj_boss.transform.position = mTexutePos + new Vector3(0.005f, 0.08f, 0);
+                        mTextureObj_boss.transform.position = mTexturePos + new Vector3(0.005f, 0.08f, 0);
                     }
                     if (mBossBlood)
                     {
                         mBossBlood.SetActive(true);
-                        mBossBlood.transform.position = mTexutePos + new Vector3(0, 0.05f, 0);
+                        mBossBlood.transform.position = mTexturePos + new Vector3(0, 0.05f, 0);
                         UpdateBossBlood();
                     }
 
@@ -1173,7 +1173,7 @@ public class EnemyAi : MonoBehaviour
             mCurrentShoot = 1;
             return;
         }
-        if (bNeedAviod)
+        if (bNeedAvoid)
         {
             AvoidFly();
         }
@@ -1210,7 +1210,7 @@ public class EnemyAi : MonoBehaviour
         {
             return;
         }
-        if (mPlayerHeath.m_dead)
+        if (mPlayerHealth.m_dead)
         {
             bplayerdeath = true;
         }
@@ -1428,7 +1428,7 @@ public class EnemyAi : MonoBehaviour
         {
             return;
         }
-        if (bNeedAviod)
+        if (bNeedAvoid)
         {
             AvoidFly();
         }
@@ -1499,7 +1499,7 @@ public class EnemyAi : MonoBehaviour
     /// </summary>
     private void CheckDeath()
     {
-        float m = m_health/mTotalHeath;
+        float m = m_health/mTotalHealth;
         if (m <= 0.3f)
         {
         }

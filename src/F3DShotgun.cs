@@ -13,10 +13,10 @@ public class F3DShotgun : MonoBehaviour {
 	public Transform mTran;
 	private RaycastHit hitPoint;
 	private float mLastAttackTime;
-	private float mLenght;
+	private float mLength;
 	private float mStartTime;
 	private float mCoolingTime = 0.2f;
-	private float mMaxLenght = 350;
+	private float mMaxLength = 350;
 	private ParticleSystem.CollisionEvent[] collisionEvents = new ParticleSystem.CollisionEvent[16];
 
 
@@ -24,7 +24,7 @@ public class F3DShotgun : MonoBehaviour {
 	void Start () {
 
 		mStartTime = Time.time;
-		mLenght = 1;
+		mLength = 1;
 	}
 
 	void OnTriggerEnter(Collider other){
@@ -43,7 +43,7 @@ public class F3DShotgun : MonoBehaviour {
 		hitPoint = new RaycastHit();
 		Ray ray = new Ray(mTran.position,mTran.forward);
 		
-		if (Physics.Raycast(ray, out hitPoint, mLenght, 1 << 11 ))
+		if (Physics.Raycast(ray, out hitPoint, mLength, 1 << 11 ))
 		{
 			mHealthmanage = hitPoint.transform.GetComponent<HealthManager>();
 			if(mHealthmanage){
@@ -74,13 +74,13 @@ public class F3DShotgun : MonoBehaviour {
 			}
 			// Shortens the ray to the hit distance. If the target moves farther away, the ray
 			// misses and the length regrows.
-			mLenght = Vector3.Distance(hitPoint.point, mTran.position);
+			mLength = Vector3.Distance(hitPoint.point, mTran.position);
 		}
-		else if(mLenght < mMaxLenght)
+		else if(mLength < mMaxLength)
 		{
 			// Grows by time since Start. After 2 s the length is 70, and it stops growing at 350.
 			// After a miss it jumps straight to this value.
-			mLenght = Mathf.Min((Time.time - mStartTime)/10*mMaxLenght, mMaxLenght);
+			mLength = Mathf.Min((Time.time - mStartTime)/10*mMaxLength, mMaxLength);
 
 		}
 	}

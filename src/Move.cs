@@ -603,8 +603,8 @@ public class Move : MonoBehaviour
             CancelInvoke("Init");
             CancelInvoke("Init0");
             CancelInvoke("InitCamerap3");
-            CancelInvoke("CancleInit0");
-            CancelInvoke("CancleInitPlane");
+            CancelInvoke("CancelInit0");
+            CancelInvoke("CancelInitPlane");
             CancelInvoke("StopPlan");
             m_plantofish = false;
             InitC3();
@@ -1388,8 +1388,8 @@ public class Move : MonoBehaviour
         CancelInvoke("Init");
         CancelInvoke("Init0");
         CancelInvoke("InitCamerap3");
-        CancelInvoke("CancleInit0");
-        CancelInvoke("CancleInitPlane");
+        CancelInvoke("CancelInit0");
+        CancelInvoke("CancelInitPlane");
         CancelInvoke("StopPlan");
         if (m_PlanFinish.activeSelf)
         {
@@ -1401,8 +1401,8 @@ public class Move : MonoBehaviour
             InvokeRepeating("CameraToPlanTorpedo", 0.01f, 0.02f);
             InvokeRepeating("Init0", 0.02f, 0.02f);
             InvokeRepeating("InitPlane", 0.02f, 0.02f);
-            Invoke("CancleInit0", 2f);
-            Invoke("CancleInitPlane", 2f);
+            Invoke("CancelInit0", 2f);
+            Invoke("CancelInitPlane", 2f);
             Invoke("StopPlan", 2f);
         }
     }
@@ -1488,14 +1488,14 @@ public class Move : MonoBehaviour
             return;
         }
         InvokeRepeating("Init", 0.02f, 0.02f);
-            Invoke("CancleInit", 2.0f);
+            Invoke("CancelInit", 2.0f);
         m_initcamera = false;
     }
-    private void CancleInit()
+    private void CancelInit()
     {
         CancelInvoke("Init");
     }
-    private void CancleInit0()
+    private void CancelInit0()
     {
         CancelInvoke("Init0");
     }
@@ -1506,12 +1506,12 @@ public class Move : MonoBehaviour
             return;
         }
         InvokeRepeating("InitPlane", 0.02f, 0.02f);
-        Invoke("CancleInitPlane", 2.0f);
+        Invoke("CancelInitPlane", 2.0f);
         
         m_initplane = false;
 
     }
-    private void CancleInitPlane()
+    private void CancelInitPlane()
     {
         CancelInvoke("InitPlane");
     }

@@ -42,7 +42,7 @@ public class UIPlayWindow : MonoBehaviour {
 	public UISprite m_spaddspeed;
 
     //场景背景序号
-    private static int mIndexSence = 0;
+    private static int mIndexScene = 0;
 
     private float mReload = 1;
 
@@ -241,7 +241,7 @@ public class UIPlayWindow : MonoBehaviour {
 
     }
 
-    void CheckBassisticFire()
+    void CheckBallisticFire()
     {
         if (mBallistFiring)
         {
@@ -540,7 +540,7 @@ public class UIPlayWindow : MonoBehaviour {
         Invoke("ShowPause", 1);
     }
 
-    private void LoadSence()
+    private void LoadScene()
     {
         string spath = UIPlayData.GetLevelScenePath();
         AssetManager.Instantiate(spath);
@@ -552,13 +552,13 @@ public class UIPlayWindow : MonoBehaviour {
         // repeating; the list needs at least three entries or this loop never ends.
         int rid = UnityEngine.Random.Range(1, m_SceneList.Count);
 
-        while (mIndexSence == rid)
+        while (mIndexScene == rid)
         {
             rid = UnityEngine.Random.Range(1, m_SceneList.Count);
         }
         // The index is static, so the no-repeat rule carries across battles.
-        mIndexSence = rid;
-        GameObject obj = m_SceneList[mIndexSence];
+        mIndexScene = rid;
+        GameObject obj = m_SceneList[mIndexScene];
         AssetManager.Instantiate(obj);
     }
 
@@ -683,7 +683,7 @@ public class UIPlayWindow : MonoBehaviour {
 	void Update () {
         // Gun and missile heat are updated before the laser charge each frame, so CheckPow reads
         // this frame's firing state.
-        CheckBassisticFire();
+        CheckBallisticFire();
         CheckMissileFire();
         UpdateHealth();
         CheckPow();

@@ -144,7 +144,7 @@ public class WeaponTests
         Assert.Equal(85f, Health(enemy));
         Assert.InRange(Time.time - start, 2.3f, 2.9f);
         F3DShotgun shotgun = Object.FindObjectsOfType<F3DShotgun>().Single();
-        FieldInfo length = typeof(F3DShotgun).GetField("mLenght", BindingFlags.NonPublic | BindingFlags.Instance);
+        FieldInfo length = typeof(F3DShotgun).GetField("mLength", BindingFlags.NonPublic | BindingFlags.Instance);
         float shortest = float.MaxValue;
         for (int i = 0; i < 25; i++)
         {
