@@ -6,7 +6,7 @@ using Xunit;
 public class DataTests
 {
     [Fact]
-    public void D1_EveryRowClassLoadsFromTheDatabaseAndDrivesShopSceneAndWeapons()
+    public void EveryRowClassLoadsFromTheDatabaseAndDrivesShopSceneAndWeapons()
     {
         Battle.Start();
         foreach (System.Type row in new[] { typeof(DB_Audio), typeof(DB_DayRefresh), typeof(DB_Level), typeof(DB_Plane), typeof(DB_PlaneItemLevel), typeof(DB_ShipItemLevel), typeof(DB_WeaponsType) })

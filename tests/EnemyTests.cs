@@ -65,7 +65,7 @@ public class EnemyTests
     }
 
     [Fact]
-    public void E1_WavesSpawnTheDaysPlanesScaledByTheDay()
+    public void WavesSpawnTheDaysPlanesScaledByTheDay()
     {
         Battle.Start(_level: 2);
         Engine.Run(5.1f);
@@ -82,7 +82,7 @@ public class EnemyTests
     }
 
     [Fact]
-    public void E2_EnemiesFlyToWaypointsTraceThePlayerClimbOffTheGroundAndDodge()
+    public void EnemiesFlyToWaypointsTraceThePlayerClimbOffTheGroundAndDodge()
     {
         Battle.Start();
         Engine.Run(5.1f);
@@ -122,7 +122,7 @@ public class EnemyTests
     }
 
     [Fact]
-    public void E3_AnEnemyWithThePlayerInItsFiringLineFiresABurstHoldsItsHeadingThenFiresAgain()
+    public void AnEnemyWithThePlayerInItsFiringLineFiresABurstHoldsItsHeadingThenFiresAgain()
     {
         Battle.Start();
         Engine.Run(5.1f);
@@ -152,7 +152,7 @@ public class EnemyTests
     }
 
     [Fact]
-    public void E4_HitsMissilesAndRammingHurtAndDeathRemovesTheEnemy()
+    public void HitsMissilesAndRammingHurtAndDeathRemovesTheEnemy()
     {
         Battle.Start();
         Engine.Run(5.1f);
@@ -184,7 +184,7 @@ public class EnemyTests
     }
 
     [Fact]
-    public void E5_MarkersShowFarAndNearAndTheBossBarColoursWithHealth()
+    public void MarkersShowFarAndNearAndTheBossBarColoursWithHealth()
     {
         Battle.Start(_level: 2);
         Engine.Run(5.1f);

@@ -36,7 +36,7 @@ public class FlightTests
     }
 
     [Fact]
-    public void M1_DragOnTheLeftOrTiltSteersBanksAndFliesWithLabelsFollowing()
+    public void DragOnTheLeftOrTiltSteersBanksAndFliesWithLabelsFollowing()
     {
         Battle.Start();
         Move move = Continue();
@@ -63,7 +63,7 @@ public class FlightTests
     }
 
     [Fact]
-    public void M2_BoostSpeedsUpThenEndsByItselfAndDrainsTheGauge()
+    public void BoostSpeedsUpThenEndsByItselfAndDrainsTheGauge()
     {
         Battle.Start();
         Move move = Continue();
@@ -92,7 +92,7 @@ public class FlightTests
     }
 
     [Fact]
-    public void M3_LockTurnsCameraThenPlaneTowardTheEnemyAndLetsGo()
+    public void LockTurnsCameraThenPlaneTowardTheEnemyAndLetsGo()
     {
         Battle.Start();
         Move move = Continue();
@@ -118,7 +118,7 @@ public class FlightTests
     }
 
     [Fact]
-    public void M4_BombingViewLevelsTiltsDownAndMarksTheImpactAhead()
+    public void BombingViewLevelsTiltsDownAndMarksTheImpactAhead()
     {
         Battle.Start();
         Move move = Continue();
@@ -140,7 +140,7 @@ public class FlightTests
     }
 
     [Fact]
-    public void M5_FireViewZoomsWhileHeldAndUnzoomsOnRelease()
+    public void FireViewZoomsWhileHeldAndUnzoomsOnRelease()
     {
         Battle.Start();
         Move move = Continue();
@@ -161,7 +161,7 @@ public class FlightTests
     }
 
     [Fact]
-    public void M6_PauseMovesTheCameraToThePauseViewStopsTheBattleAndContinueBringsItBack()
+    public void PauseMovesTheCameraToThePauseViewStopsTheBattleAndContinueBringsItBack()
     {
         Battle.Start();
         Move move = Continue();
@@ -192,7 +192,7 @@ public class FlightTests
     }
 
     [Fact]
-    public void M7_ShakesRockTheCameraForASecondThenSettleIt()
+    public void ShakesRockTheCameraForASecondThenSettleIt()
     {
         Battle.Start();
         Move move = Continue();
@@ -211,7 +211,7 @@ public class FlightTests
     }
 
     [Fact]
-    public void M8_LastHitEnemyIconIsOrangeOthersRedAndStarIsHealthShare()
+    public void LastHitEnemyIconIsOrangeOthersRedAndStarIsHealthShare()
     {
         Battle.Start();
         Move move = Continue();

@@ -32,7 +32,7 @@ public class HudTests
     }
 
     [Fact]
-    public void U1_BattleStartBuildsTheChosenPlaneSceneMusicAndWaitsBehindThePause()
+    public void BattleStartBuildsTheChosenPlaneSceneMusicAndWaitsBehindThePause()
     {
         BattleScene.Build(1, 1, 1, 1);
         Engine.Run(6f);
@@ -67,7 +67,7 @@ public class HudTests
     }
 
     [Fact]
-    public void U1_EachBattlePicksAScenePastTheFirstAndNotTheLastOnesAgain()
+    public void EachBattlePicksAScenePastTheFirstAndNotTheLastOnesAgain()
     {
         int last = -1;
         for (int i = 0; i < 8; i++)
@@ -81,7 +81,7 @@ public class HudTests
     }
 
     [Fact]
-    public void U2_FireOnHeatsTheGunAndLocksIt()
+    public void FireOnHeatsTheGunAndLocksIt()
     {
         UIPlayWindow window = Battle.Start();
         window.FireOn();
@@ -101,7 +101,7 @@ public class HudTests
     }
 
     [Fact]
-    public void U3_MissilesFillTheGaugeLockAndComeBack()
+    public void MissilesFillTheGaugeLockAndComeBack()
     {
         UIPlayWindow window = Battle.Start();
         window.MissileFire();
@@ -117,7 +117,7 @@ public class HudTests
     }
 
     [Fact]
-    public void U4_LaserChargesOpensFiresDrainsAndGivesTheGunBack()
+    public void LaserChargesOpensFiresDrainsAndGivesTheGunBack()
     {
         UIPlayWindow window = Battle.Start();
         Engine.Run(5f);
@@ -140,7 +140,7 @@ public class HudTests
     }
 
     [Fact]
-    public void U5_ShieldSoundsBlocksDamageForTenSecondsAndHidesAfterTheLast()
+    public void ShieldSoundsBlocksDamageForTenSecondsAndHidesAfterTheLast()
     {
         UIPlayWindow window = Battle.Start();
         AudioSource sound = GameObject.Find("MoveParent/WW2/Plane01").transform.FindChild("WuDi").GetComponent<AudioSource>();
@@ -166,7 +166,7 @@ public class HudTests
     }
 
     [Fact]
-    public void U6_HitsLowerTheBarAndShowHolesFlashesShakeAndGlassUntilDeathStopsFire()
+    public void HitsLowerTheBarAndShowHolesFlashesShakeAndGlassUntilDeathStopsFire()
     {
         UIPlayWindow window = Battle.Start();
         Assert.Null(window.GetComponent<AudioSource>());
@@ -201,7 +201,7 @@ public class HudTests
     }
 
     [Fact]
-    public void U7_EnemyLabelFollowsTheDaysEnemies()
+    public void EnemyLabelFollowsTheDaysEnemies()
     {
         UIPlayWindow window = Battle.Start();
         Assert.Equal("4/4", window.m_lbenemy.text);
@@ -212,7 +212,7 @@ public class HudTests
     }
 
     [Fact]
-    public void U8_SpeedSliderSetsSpeedBetweenHalfAndFull()
+    public void SpeedSliderSetsSpeedBetweenHalfAndFull()
     {
         string printed = Battle.Host("OnContinue\nslide 0\nwait 1.1\nslide 0.6\n");
         Assert.Contains("speed 100 ", Battle.After(printed, "slide 0"));
@@ -223,7 +223,7 @@ public class HudTests
     }
 
     [Fact]
-    public void U9_KeysFireGunLaserAndMissilesWhileHeld()
+    public void KeysFireGunLaserAndMissilesWhileHeld()
     {
         string printed = Battle.Host("OnContinue\nkey A\nwait 2.6\nkey A up\nwait 5.2\n");
         Assert.Contains("shots 1 ", Battle.After(printed, "key A"));
@@ -243,7 +243,7 @@ public class HudTests
     }
 
     [Fact]
-    public void U10_ClosedDestroysTheWindowAndEndsTheBattle()
+    public void ClosedDestroysTheWindowAndEndsTheBattle()
     {
         string printed = Battle.Host("OnContinue\nClosed\nwait 1\n");
         Assert.EndsWith("the battle window is closed: the battle ends" + System.Environment.NewLine, printed);
@@ -252,7 +252,7 @@ public class HudTests
     }
 
     [Fact]
-    public void U1_PlaneTwoHidesTheShieldAndMissileButtons()
+    public void PlaneTwoHidesTheShieldAndMissileButtons()
     {
         UIPlayWindow window = Battle.Start(2);
         Engine.Run(1f);
@@ -263,7 +263,7 @@ public class HudTests
     }
 
     [Fact]
-    public void U2_GunLocksAtMaxBulletMinusOneAndUnlocksOnlyBelowAnEighth()
+    public void GunLocksAtMaxBulletMinusOneAndUnlocksOnlyBelowAnEighth()
     {
         UIPlayWindow window = Battle.Start();
         for (int i = 0; i < 38; i++)
@@ -292,7 +292,7 @@ public class HudTests
     }
 
     [Fact]
-    public void U5_ShieldBlocksBulletsAndRammingSilentlyWithSoundOffAndASecondPressUsesNoCharge()
+    public void ShieldBlocksBulletsAndRammingSilentlyWithSoundOffAndASecondPressUsesNoCharge()
     {
         UIPlayWindow window = Battle.Start(_sound: 0);
         window.OpenWuDi();

@@ -56,7 +56,7 @@ public class WeaponTests
     }
 
     [Fact]
-    public void W1_EachWeaponIdSpawnsItsShotFilledAndNamedBySide()
+    public void EachWeaponIdSpawnsItsShotFilledAndNamedBySide()
     {
         Battle.Start();
         Transform gun = Gun(Player.position + new Vector3(0, 0, 200), -Vector3.forward);
@@ -82,7 +82,7 @@ public class WeaponTests
     }
 
     [Fact]
-    public void W2_PoolSpawnsFillTheirComponentAndDespawnDestroys()
+    public void PoolSpawnsFillTheirComponentAndDespawnDestroys()
     {
         Battle.Start();
         F3DPool pool = F3DPool.instance;
@@ -113,7 +113,7 @@ public class WeaponTests
     }
 
     [Fact]
-    public void W3_SpawnAudioPlaysTheClipWhereAskedAndNothingWithSoundOff()
+    public void SpawnAudioPlaysTheClipWhereAskedAndNothingWithSoundOff()
     {
         Battle.Start();
         AudioClip clip = F3DAudioController.instance.shotGunHit;
@@ -128,7 +128,7 @@ public class WeaponTests
     }
 
     [Fact]
-    public void W4_PlaneTwosHeldShotgunReachesAnEnemyAheadHurtsItAndStopsOnRelease()
+    public void PlaneTwosHeldShotgunReachesAnEnemyAheadHurtsItAndStopsOnRelease()
     {
         Battle.Start(2);
         Engine.Run(5.1f);
@@ -184,7 +184,7 @@ public class WeaponTests
     }
 
     [Fact]
-    public void W5_WarpTunnelTurnsAboutItsXAxisOneWayThenTheOther()
+    public void WarpTunnelTurnsAboutItsXAxisOneWayThenTheOther()
     {
         Battle.Start();
         F3DWarpTunnel tunnel = new GameObject("Tunnel").AddComponent<F3DWarpTunnel>();
@@ -206,7 +206,7 @@ public class WeaponTests
     }
 
     [Fact]
-    public void W6_AutoHideHidesItsObjectAfterEachShow()
+    public void AutoHideHidesItsObjectAfterEachShow()
     {
         Battle.Start();
         GameObject flash = new GameObject("Flash");
@@ -230,7 +230,7 @@ public class WeaponTests
     }
 
     [Fact]
-    public void W7_SpinnersTurnOneDegreeAStepAboutYAndZ()
+    public void SpinnersTurnOneDegreeAStepAboutYAndZ()
     {
         Battle.Start();
         Transform spinner = new GameObject("Spinner").AddComponent<Rotate>().transform;
